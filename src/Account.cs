@@ -1,0 +1,4 @@
+public enum Account
+{
+	none, offline, google
+}

@@ -1,0 +1,4 @@
+public enum AdsZone
+{
+	none, video, rewardedVideo
+}

@@ -1,0 +1,4 @@
+public enum BallTouchAction
+{
+	none, touch, stop, dribbling, startShooting, shooting
+}

@@ -1,0 +1,6 @@
+public struct BezierInfo
+{
+	public bool active;
+	public float radius;
+	public int direction;
+}

@@ -1,0 +1,5 @@
+public enum BlockType
+{
+	drink,
+	model,
+}

@@ -1,0 +1,4 @@
+public enum CrowdDirection
+{
+	x, z
+}

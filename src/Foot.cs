@@ -1,0 +1,4 @@
+public enum Foot
+{
+	B, L, R
+}

@@ -1,0 +1,82 @@
+using UnityEngine;
+using Bitverse.Unity.Gui;
+
+public class Menu_HaftaSonuc : BaseGUIMenu
+{
+   public static Menu_HaftaSonuc current;
+   public GridController grid;
+
+   protected override void OnAwake()
+   {
+      current = this;
+      this.Close();
+   }
+
+   protected override void OnStart()
+   {
+      grid.NewRowAdded = NewRowAdded;
+   }
+
+   protected override void OnShow()
+   {
+      if (Game.match.durum == 0)
+      {
+         Menu.Show(Menu_Lig.current, 0);
+         return;
+      }
+
+
+      Menu.SetTitle("week " + League.group.week  + " results");
+      
+      NavBar.Show(this, NavButton.next, "back", "next");
+      NavBar.SetTitle(League.org.ad, League.org.flag);
+
+      LoadMatches(League.group.week);
+   }
+
+   public override void OnBackClick()
+   {
+   }
+
+   public override void OnNextClick()
+   {
+      Menu.Show(Menu_Lig.current, 0);
+   }
+
+   void NewRowAdded(object sender, GridRow row)
+   {
+      var userTeamId = User.team.id.ToString();
+
+      if (row.items["t1_id"].ToString() == userTeamId)
+      {
+         row["ad1"].Text += " *";
+         row.control.SetColor(Color.yellow);
+
+      }
+      else if (row.items["t2_id"].ToString() == userTeamId)
+      {
+         row["ad2"].Text += " *";
+         row.control.SetColor(Color.yellow);
+      }
+   }
+
+   private void LoadMatches(int week)
+   {
+      var list = League.group.GetWeekMatches(week);
+
+      var t = new DataTable();
+      foreach (var m in list)
+      {
+         var dict = t.NewRow();
+         dict["t1_id"] = m.t1_id;
+         dict["t2_id"] = m.t2_id;
+         dict["ad1"] = m.team1.ad;
+         dict["ad2"] = m.team2.ad;
+         dict["logo1"] = m.team1.logo;
+         dict["logo2"] = m.team2.logo;
+         dict["skor"] = m.Score("vs");
+      }
+
+      grid.BindTable(t);
+   }
+}
