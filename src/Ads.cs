@@ -9,13 +9,6 @@ using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using System;
 
-public enum AdsZone
-{
-    none = 0,
-    bonus = 1,
-    revive = 2
-}
-
 public static class Ads
 {
     static int _zoneIndex = 0;
@@ -65,7 +58,7 @@ public static class Ads
         // Throws if SetupZones was never called (null array) or got no zones.
         AdsZone zone = _zones[_zoneIndex];
 
-        // Example: with zones [bonus, revive] and index 1, a normal call shows revive and wraps
+        // Example: with zones [video, rewardedVideo] and index 1, a normal call shows rewardedVideo and wraps
         // the index to 0. After PassFree the index stays 1 and Failed is reported.
         if (_passFree)
         {

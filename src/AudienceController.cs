@@ -13,7 +13,7 @@ public class AudienceController : BaseObject
 
     void Start()
     {
-        if (Settings.current != null && Settings.current.graphicLevel == GraphicQuality.Low)
+        if (Settings.current != null && Settings.current.graphicLevel == GraphicLevel.low)
         {
             transform.Find("body").GetComponent<SkinnedMeshRenderer>().enabled = false;
             return;

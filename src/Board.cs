@@ -96,7 +96,7 @@ public class Board : BaseGUIMenu
 		}, true);
 	}
 	
-	public static void PostScore(string code, int score, Action callback)
+	public static void PostScore(string code, int score, Action callback = null)
 	{
 		DoRequest(delegate {
 		

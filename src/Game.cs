@@ -454,7 +454,7 @@ public class Game : MonoBehaviour
 
             _isBallTouch = ball.Raycast(Input.mousePosition, ballHitRadius);
             if (_isBallTouch) bezierPlane = CreateBezierPlane();
-            OnTouchStart(_isBallTouch ? BallTouchAction.startPoint : BallTouchAction.none);
+            OnTouchStart(_isBallTouch ? BallTouchAction.touch : BallTouchAction.none);
         }
         else if (_isTouchStart && Input.GetMouseButton(0))
         {

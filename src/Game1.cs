@@ -485,7 +485,7 @@ public class Game1 : Game
 	bool CheckExtraTime()
 	{
         if (matchMode != MatchMode.tournament) return false;
-        if (match.phase <= Phase.group) return false;
+        if (match.phase <= Phase.groups) return false;
 		if (homeTeam.score != awayTeam.score) return false;
 		if (match.phase != Phase.final)
 		{

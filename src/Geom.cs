@@ -97,7 +97,7 @@ public static class Geom
     /// </summary>
     /// <param name="v"></param>
     /// <returns></returns>
-    public static Vector2 V2(Vector3 v)
+    public static Vector2 V2(this Vector3 v)
     {
         Vector2 V2;
 
@@ -113,7 +113,7 @@ public static class Geom
     /// <param name="v"></param>
     /// <param name="y"></param>
     /// <returns></returns>
-    public static Vector3 V3(Vector2 v, float y = 0)
+    public static Vector3 V3(this Vector2 v, float y = 0)
     {
         Vector3 V3;
 
@@ -317,7 +317,7 @@ public static class Geom
     /// <param name="D"></param>
     /// <param name="Angle"></param>
     /// <returns></returns>
-    public static Vector2 RotateDirection(Vector2 D, float Angle)
+    public static Vector2 RotateDirection(this Vector2 D, float Angle)
     {
         return RotatePoint(D, Vector2.zero, Angle).normalized;
     }

@@ -264,7 +264,7 @@ public class GkController : BasePlayerController {
         else if ( Game.mode == GameMode.shootout ) {
             _lowPerformance = false;
         }
-        else if ( data.data.mevki != Position.col ) {
+        else if ( data.data.mevki != MainPos.G ) {
             _lowPerformance = true;
         }
         else if ( Game.current.shooter == Shooter.pc ) {
@@ -365,7 +365,7 @@ public class GkController : BasePlayerController {
         }
         PlayAnim ( actName );
         lookDirection2d = endDir;
-        Go ( targetPos2 );
+        Go ( targetPos2 , 0f , 1f , 1f );
         Debug.Log ( "kaleci hedef H : " + targetHeadY );
     }
     private void StartReverseJumpAction ( Vector3 target ) {
@@ -412,7 +412,7 @@ public class GkController : BasePlayerController {
             actName = actName.Replace ( "@" , "sag" );
         }
         PlayAnim ( actName );
-        Go ( targetPos2 + vector.forward * 0.5f );
+        Go ( targetPos2 + vector.forward * 0.5f , 0f , 1f , 1f );
     }
 
     private Vector3 GetClosestPointOnGoal ( Vector3 shotPoint , Vector3 shotDirection ) {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameCore;
 using UnityEngine.SceneManagement;
 
 public class Init : MonoBehaviour 
@@ -26,7 +25,7 @@ public class Init : MonoBehaviour
 			_starting = true;
 			Loading.Show("loading...", 0.1f, delegate {
 			
-				SceneManager.LoadScene("menu");
+				Menu_Login.current.LoginStart();
 				
 			});
 		}

@@ -287,7 +287,7 @@ public class Menu_Ana : BaseGUIMenu
 		string asama = string.Empty;
 		if(game.week < 1) game.week = 1;
 		
-		if(game.phase == Phase.league)
+		if(game.phase == Phase.none)
 			asama = "Week   " + game.week + " / " + game.weekCount;
 		else if(game.phase == Phase.playoff1 || game.phase == Phase.playoff2)
 			asama = "Play-offs";

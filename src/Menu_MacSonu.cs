@@ -59,7 +59,7 @@ public class Menu_MacSonu : BaseGUIMenu
         DataTable dt = new DataTable();
         dt.AddRow(CreateRow(team.gkPlayer));
 
-        for (int i = 0; i < team.players.Length; i++)
+        for (int i = 0; i < team.players.Count; i++)
         {
             dt.AddRow(CreateRow(team.players[i]));
         }

@@ -178,7 +178,7 @@ public class Menu_Oyun : BaseGUIMenu
         }
         else if (Game.mode == GameMode.freeKick)
         {
-            if(Game.current.state < GameState.played || Ball.current.shotStartTime + 1 > Time.time)
+            if(Game.current.state < ShotState.shooting || Ball.current.shotStartTime + 1 > Time.time)
                 ((Game1)Game.current).JumpWallPlayers();
 
         }
@@ -196,7 +196,7 @@ public class Menu_Oyun : BaseGUIMenu
         }
         else if (Game.mode == GameMode.freeKick)
         {
-            if (Game.current.state < GameState.played || Ball.current.shotStartTime + 1 > Time.time)
+            if (Game.current.state < ShotState.shooting || Ball.current.shotStartTime + 1 > Time.time)
                 ((Game1)Game.current).JumpWallPlayers();
         }
         else if (Game.mode == GameMode.dribbling)

@@ -9,7 +9,6 @@
  */
 using UnityEngine;
 using System;
-using Kod;
 using System.Collections.Generic;
 using Bitverse.Unity.Gui;
 

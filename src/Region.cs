@@ -67,7 +67,7 @@ public struct Region
     public Vector2 GetClosest(Vector2 point)
     {
         return Geom.PointSegmentClosest
-            (point, start, stop);
+            (point, start, stop, true);
     }
 
 }

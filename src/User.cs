@@ -20,7 +20,7 @@ public static class User
     /// Any goalkeeper or shooter id in Squad that is not among the team's players throws the whole
     /// squad away, and a null Squad leads to the same replacement by DataManager.CreateSquad.
     /// </summary>
-    public static void SetupTeam(DataTeam Team, DataSquad Squad)
+    public static void SetupTeam(DataTeam Team, DataSquad Squad = null)
     {
         team = Team;
 

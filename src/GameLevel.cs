@@ -1,0 +1,4 @@
+public enum GameLevel
+{
+	easy, hard
+}

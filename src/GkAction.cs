@@ -1,0 +1,4 @@
+public enum GkAction
+{
+	none, attack, stepping
+}

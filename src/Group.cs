@@ -1,0 +1,4 @@
+public enum Group
+{
+	A = 1, B, C, D, E, F, G, H
+}

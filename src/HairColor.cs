@@ -1,0 +1,4 @@
+public enum HairColor
+{
+	black, Brown, light, white, yellow
+}

@@ -1,0 +1,3 @@
+using Bitverse.Unity.Gui;
+
+public delegate void JQEvent(BitControl control);

@@ -1,0 +1,4 @@
+public enum MainPos
+{
+	G, D, M, F
+}

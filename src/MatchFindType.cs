@@ -1,0 +1,4 @@
+public enum MatchFindType
+{
+	all, played, notPlayed
+}

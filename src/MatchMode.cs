@@ -1,0 +1,4 @@
+public enum MatchMode
+{
+	none, league, tournament, friendly, hs
+}

@@ -1,0 +1,4 @@
+public enum NavButton
+{
+	back, next, backNext
+}

@@ -1,0 +1,4 @@
+public enum PtsUp
+{
+	up, fix, down
+}

@@ -1,0 +1,4 @@
+public enum RenderMode
+{
+	Opaque, Fade
+}

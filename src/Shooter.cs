@@ -1,0 +1,4 @@
+public enum Shooter
+{
+	none, human, pc
+}

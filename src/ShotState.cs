@@ -1,0 +1,4 @@
+public enum ShotState
+{
+	none, begin, shooting, goal, Out
+}

@@ -1,0 +1,4 @@
+public enum SkinColor
+{
+	white, dark, black
+}

@@ -1,0 +1,4 @@
+public enum TacticPos
+{
+	GK, DC, DL, DR, MC, ML, MR, DMC, AMC, FC, FL, FR
+}

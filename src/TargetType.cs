@@ -1,0 +1,4 @@
+public enum TargetType
+{
+	t1, t2, t3
+}

@@ -1,0 +1,4 @@
+public enum TeamType
+{
+	all, club, national
+}

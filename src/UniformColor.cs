@@ -1,0 +1,4 @@
+public enum UniformColor
+{
+	white, black, red, blue, yellow, green, orange, purple
+}

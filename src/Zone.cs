@@ -1,0 +1,4 @@
+public enum Zone
+{
+	all, europe, america
+}

@@ -1,0 +1,336 @@
+/*
+ * Stand-in for the engine's runtime (UnityEngine): the frame loop that a host drives with Engine.Step,
+ * and the static services the scripts call (Time, Input, Screen, Application, Debug,
+ * QualitySettings, Resources, SceneManager, SplashScreen). Each step runs, as the engine does, Start
+ * once for scripts that have not started, then FixedUpdate, Update, due Invoke calls, LateUpdate and
+ * OnGUI, and then the destroys that are due. An exception in a script method is logged and the frame
+ * goes on. Nothing is rendered: input is state that the host sets, and scenes are built by a builder
+ * that the host registers.
+ */
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public static class Engine
+	{
+		internal static List<GameObject> objects = new List<GameObject>();
+		internal static List<Behaviour> behaviours = new List<Behaviour>();
+		internal static List<Invocation> invokes = new List<Invocation>();
+		static List<KeyValuePair<Object, float>> _destroys = new List<KeyValuePair<Object, float>>();
+		static Dictionary<string, MethodInfo> _methods = new Dictionary<string, MethodInfo>();
+
+		internal class Invocation
+		{
+			public MonoBehaviour target;
+			public string method;
+			public float time;
+			public Invocation(MonoBehaviour target, string method, float time) { this.target = target; this.method = method; this.time = time; }
+		}
+
+		/// <summary>The root objects of the loaded scenes.</summary>
+		public static GameObject[] GetRootObjects()
+		{
+			return objects.FindAll(o => o.transform.parent == null && !o.destroyed).ToArray();
+		}
+
+		/// <summary>Runs one frame of deltaTime seconds.</summary>
+		public static void Step(float deltaTime)
+		{
+			SceneManagement.SceneManager.LoadPending();
+			Time.deltaTime = deltaTime;
+			Time.fixedDeltaTime = deltaTime;
+			Time.time += deltaTime;
+			Time.frameCount++;
+
+			foreach (Behaviour b in behaviours.ToArray())
+			{
+				if (!b.started && b.awoken && Live(b))
+				{
+					b.started = true;
+					Call(b, "Start");
+				}
+			}
+			RunAll("FixedUpdate");
+			RunAll("Update");
+			foreach (Invocation inv in invokes.ToArray())
+			{
+				if (inv.time > Time.time) continue;
+				invokes.Remove(inv);
+				if (inv.target != null && inv.target.gameObject.activeInHierarchy) Call(inv.target, inv.method);
+			}
+			RunAll("LateUpdate");
+			RunAll("OnGUI");
+			Input.EndFrame();
+
+			foreach (KeyValuePair<Object, float> d in _destroys.ToArray())
+			{
+				if (d.Value > Time.time) continue;
+				_destroys.Remove(d);
+				d.Key.DestroyNow();
+			}
+			behaviours.RemoveAll(b => b.destroyed);
+			invokes.RemoveAll(i => i.target.destroyed);
+		}
+
+		static bool Live(Behaviour b)
+		{
+			return !b.destroyed && b.enabled && b.gameObject.activeInHierarchy;
+		}
+
+		static void RunAll(string method)
+		{
+			foreach (Behaviour b in behaviours.ToArray())
+				if (b.started && Live(b)) Call(b, method);
+		}
+
+		internal static void ScheduleDestroy(Object obj, float delay)
+		{
+			_destroys.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+		}
+
+		/// <summary>Destroys every object at once, as loading a single scene does.</summary>
+		internal static void Clear()
+		{
+			foreach (GameObject o in GetRootObjects()) o.DestroyNow();
+			behaviours.RemoveAll(b => b.destroyed);
+			invokes.Clear();
+			_destroys.RemoveAll(d => d.Key.destroyed);
+		}
+
+		internal static void AwakeHierarchy(GameObject o)
+		{
+			if (!o.activeInHierarchy) return;
+			foreach (Component c in o.components.ToArray()) Awake(c);
+			foreach (Transform child in o.transform.children.ToArray()) AwakeHierarchy(child.gameObject);
+		}
+
+		internal static void Awake(Component c)
+		{
+			if (c is Behaviour b && !b.awoken && !b.destroyed)
+			{
+				b.awoken = true;
+				Call(b, "Awake");
+			}
+		}
+
+		/// <summary>Calls a script's method of that name with no parameters, if it has one.</summary>
+		internal static void Call(Behaviour b, string method)
+		{
+			MethodInfo m = Find(b.GetType(), method);
+			if (m == null) return;
+			try
+			{
+				m.Invoke(b, null);
+			}
+			catch (TargetInvocationException e)
+			{
+				Debug.LogException(e.InnerException ?? e);
+			}
+		}
+
+		static MethodInfo Find(Type type, string method)
+		{
+			string key = type.FullName + ":" + method;
+			if (_methods.TryGetValue(key, out MethodInfo found)) return found;
+			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			{
+				found = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+				if (found != null) break;
+			}
+			_methods[key] = found;
+			return found;
+		}
+	}
+
+	public static class Time
+	{
+		public static float time;
+		public static float deltaTime;
+		public static float fixedDeltaTime = 0.02f;
+		public static int frameCount;
+	}
+
+	public enum KeyCode { None, A, D, R, S, X }
+
+	/// <summary>Mouse and key state that a host sets; Down and Up last one frame.</summary>
+	public static class Input
+	{
+		public static Vector3 mousePosition;
+		static bool[] _buttons = new bool[3];
+		static HashSet<int> _buttonsDown = new HashSet<int>();
+		static HashSet<int> _buttonsUp = new HashSet<int>();
+		static HashSet<KeyCode> _keys = new HashSet<KeyCode>();
+		static HashSet<KeyCode> _keysDown = new HashSet<KeyCode>();
+		static HashSet<KeyCode> _keysUp = new HashSet<KeyCode>();
+
+		public static void SetMouseButton(int button, bool pressed)
+		{
+			if (_buttons[button] == pressed) return;
+			_buttons[button] = pressed;
+			(pressed ? _buttonsDown : _buttonsUp).Add(button);
+		}
+
+		public static void SetKey(KeyCode key, bool pressed)
+		{
+			if (_keys.Contains(key) == pressed) return;
+			if (pressed) _keys.Add(key); else _keys.Remove(key);
+			(pressed ? _keysDown : _keysUp).Add(key);
+		}
+
+		public static bool GetMouseButton(int button) { return _buttons[button]; }
+		public static bool GetMouseButtonDown(int button) { return _buttonsDown.Contains(button); }
+		public static bool GetMouseButtonUp(int button) { return _buttonsUp.Contains(button); }
+		public static bool GetKey(KeyCode key) { return _keys.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return _keysDown.Contains(key); }
+		public static bool GetKeyUp(KeyCode key) { return _keysUp.Contains(key); }
+
+		internal static void EndFrame()
+		{
+			_buttonsDown.Clear();
+			_buttonsUp.Clear();
+			_keysDown.Clear();
+			_keysUp.Clear();
+		}
+	}
+
+	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
+
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+		public const int SystemSetting = -2;
+	}
+
+	public static class Screen
+	{
+		public static int width = 1280;
+		public static int height = 720;
+		public static float dpi = 0f;
+		public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
+		public static int sleepTimeout = SleepTimeout.SystemSetting;
+	}
+
+	public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, OSXPlayer, IPhonePlayer, Android }
+
+	public enum LogType { Error, Assert, Warning, Log, Exception }
+
+	public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+	public static class Application
+	{
+		/// <summary>The saves folder; a host or test points it where it wants.</summary>
+		public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "game-saves");
+		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
+		public static string version = "1.0";
+		public static int targetFrameRate = -1;
+		public static bool runInBackground;
+
+		/// <summary>Receives every log message; with no receiver they go to standard error.</summary>
+		public static event LogCallback logMessageReceived;
+
+		internal static void Log(string message, string stackTrace, LogType type)
+		{
+			if (logMessageReceived != null) logMessageReceived(message, stackTrace, type);
+			else if (type == LogType.Log) Console.Error.WriteLine(message);
+			else Console.Error.WriteLine(type + ": " + message + (string.IsNullOrEmpty(stackTrace) ? string.Empty : "\n" + stackTrace));
+		}
+	}
+
+	public static class Debug
+	{
+		public static void Log(object message) { Application.Log(message + string.Empty, string.Empty, LogType.Log); }
+		public static void LogWarning(object message) { Application.Log(message + string.Empty, string.Empty, LogType.Warning); }
+		public static void LogError(object message) { Application.Log(message + string.Empty, string.Empty, LogType.Error); }
+		public static void LogException(Exception exception) { Application.Log(exception.GetType().Name + ": " + exception.Message, exception.StackTrace, LogType.Exception); }
+	}
+
+	public static class QualitySettings
+	{
+		public static int antiAliasing;
+		public static int masterTextureLimit;
+	}
+
+	public class TextAsset : Object
+	{
+		public string text { get; private set; }
+		public TextAsset(string text) { this.text = text; }
+	}
+
+	/// <summary>
+	/// Loads assets from the Resources folder beside the build. Only text assets exist here
+	/// (.json, .txt, .bytes, .xml); anything else comes back null, as a missing asset does.
+	/// </summary>
+	public static class Resources
+	{
+		static readonly string[] _textExtensions = { ".json", ".txt", ".bytes", ".xml" };
+		static Dictionary<string, TextAsset> _cache = new Dictionary<string, TextAsset>();
+
+		public static Object Load(string path)
+		{
+			if (_cache.TryGetValue(path, out TextAsset cached)) return cached;
+			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path);
+			foreach (string ext in _textExtensions)
+			{
+				if (File.Exists(file + ext))
+				{
+					TextAsset asset = new TextAsset(File.ReadAllText(file + ext));
+					asset.name = Path.GetFileName(path);
+					_cache[path] = asset;
+					return asset;
+				}
+			}
+			return null;
+		}
+
+		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
+	}
+}
+
+namespace UnityEngine.SceneManagement
+{
+	public enum LoadSceneMode { Single, Additive }
+
+	/// <summary>
+	/// Loads scenes at the start of the next frame, as the engine does. A single load destroys every
+	/// object first. The scene's objects come from the builder that a host registers; a name with no
+	/// builder is only recorded.
+	/// </summary>
+	public static class SceneManager
+	{
+		public static Action<string> builder;
+		public static List<string> loaded = new List<string>();
+		static List<KeyValuePair<string, LoadSceneMode>> _pending = new List<KeyValuePair<string, LoadSceneMode>>();
+
+		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+		{
+			_pending.Add(new KeyValuePair<string, LoadSceneMode>(sceneName, mode));
+		}
+
+		internal static void LoadPending()
+		{
+			while (_pending.Count > 0)
+			{
+				KeyValuePair<string, LoadSceneMode> load = _pending[0];
+				_pending.RemoveAt(0);
+				if (load.Value == LoadSceneMode.Single)
+				{
+					Engine.Clear();
+					loaded.Clear();
+				}
+				loaded.Add(load.Key);
+				if (builder != null) builder(load.Key);
+			}
+		}
+	}
+}
+
+namespace UnityEngine.Rendering
+{
+	public static class SplashScreen
+	{
+		public static bool isFinished { get { return true; } }
+	}
+}
