@@ -52,6 +52,17 @@ public class Host
 		{ "Menu_Login/btn_2", "PLAY OFFLINE" },
 	};
 
+	/// <summary>Fields that the scene holds inside a panel of the screen (a panel the scripts show and hide).</summary>
+	static readonly Dictionary<string, string> _panels = new Dictionary<string, string>
+	{
+		{ "Menu_Login/btn_1", "panel" },
+		{ "Menu_Login/btn_2", "panel" },
+		{ "NavBar/title_icon", "title" },
+		{ "NavBar/title_text", "title" },
+		{ "Menu_TurnuvaBaslat/gridTeams", "pnlTeams" },
+		{ "Menu_TurnuvaBaslat/gridGroups", "pnlGroups" },
+	};
+
 	/// <summary>Each 3D scene asked for, as printed.</summary>
 	public readonly List<string> stadiumRequests = new List<string>();
 
@@ -158,16 +169,17 @@ public class Host
 			{
 				int slots = screen is Menu_Raundlar && f.Name == "buttons" ? 6 : 8;
 				IList list = t.IsArray ? Array.CreateInstance(item, slots) : (IList)Activator.CreateInstance(t);
+				BitControl parent = Panel(window, f.Name);
 				for (int i = 0; i < slots; i++)
 				{
-					object value = IsControl(item) ? (object)Slot(window, f.Name + i, item) : Blank(f.Name + i);
+					object value = IsControl(item) ? (object)Slot(parent, f.Name + i, item) : Blank(f.Name + i);
 					if (t.IsArray) list[i] = value; else list.Add(value);
 				}
 				f.SetValue(screen, list);
 			}
 			else if (IsControl(t))
 			{
-				f.SetValue(screen, Slot(window, f.Name, t));
+				f.SetValue(screen, Slot(Panel(window, f.Name), f.Name, t));
 			}
 			else if (typeof(Texture).IsAssignableFrom(t))
 			{
@@ -185,17 +197,34 @@ public class Host
 		return typeof(BitControl).IsAssignableFrom(t) || t == typeof(GridController);
 	}
 
-	object Slot(BitControl window, string name, Type type)
+	/// <summary>The panel of the screen that holds the field, made when first needed, or the screen itself.</summary>
+	static BitControl Panel(BitControl window, string field)
 	{
-		string path = window.name + "/" + name;
+		string panel;
+		if (!_panels.TryGetValue(window.name + "/" + field, out panel)) return window;
+		return (BitControl)Slot(window, panel, typeof(BitGroup));
+	}
+
+	/// <summary>The control of that name under the parent: the one already there, or a new one.</summary>
+	static object Slot(BitControl parent, string name, Type type)
+	{
+		foreach (Transform t in parent.transform)
+		{
+			if (t.name != name) continue;
+			Component existing = t.GetComponent(type == typeof(GridController) ? typeof(GridController) : typeof(BitControl));
+			if (existing != null) return existing;
+		}
 		if (type == typeof(GridController))
 		{
-			BitControl grid = Add(window, name, typeof(BitGroup));
+			BitControl grid = Add(parent, name, typeof(BitGroup));
 			return grid.gameObject.AddComponent<GridController>();
 		}
-		BitControl c = Add(window, name, type);
+		BitControl c = Add(parent, name, type);
 		if (type == typeof(BitModelViewer)) c.gameObject.AddComponent<Camera>();
-		if (_labels.ContainsKey(path)) c.Text = _labels[path];
+		Transform screen = c.transform;
+		while (screen.parent != null && screen.parent.GetComponent<BitStage>() == null) screen = screen.parent;
+		string label;
+		if (_labels.TryGetValue(screen.name + "/" + name, out label)) c.Text = label;
 		return c;
 	}
 
@@ -342,7 +371,10 @@ public class Host
 		}
 	}
 
-	/// <summary>Each visible control's path, with its text, image and a mark when disabled.</summary>
+	/// <summary>
+	/// Each visible control's path, with its text, its image in brackets and a mark when disabled.
+	/// A control that shows nothing of its own but its children is left to their lines.
+	/// </summary>
 	public string Screen()
 	{
 		StringBuilder text = new StringBuilder();
@@ -352,13 +384,16 @@ public class Host
 
 	static void Print(BitControl c, string path, StringBuilder text)
 	{
-		text.Append(path);
-		if (c.Text.Length > 0) text.Append(": ").Append(c.Text);
-		if (c.Image != null) text.Append(" [").Append(c.Image.name).Append(']');
-		if (!c.Enabled) text.Append(" (disabled)");
-		text.Append('\n');
-
 		List<BitControl> children = Children(c);
+		if (c.Text.Length > 0 || c.Image != null || !c.Enabled || children.Count == 0)
+		{
+			text.Append(path);
+			if (c.Text.Length > 0) text.Append(": ").Append(c.Text);
+			if (c.Image != null) text.Append(" [").Append(c.Image.name).Append(']');
+			if (!c.Enabled) text.Append(" (disabled)");
+			text.Append('\n');
+		}
+
 		foreach (BitControl child in children)
 		{
 			string name = child.name;
