@@ -183,7 +183,8 @@ public class JobTests
 		DataMatch m = Kit.PlayWeek();
 		Kit.BackToMenu(host, MatchMode.league);
 		Assert.Contains("Menu/lbl_title: WEEK 1 RESULTS", host.Screen());
-		Assert.Single(Kit.Lines(host, "Menu_HaftaSonuc/").FindAll(l => l.EndsWith("/skor: " + m.Score())));
+		string mine = Kit.Lines(host, "Menu_HaftaSonuc/").Find(l => l.EndsWith(" *"));
+		Assert.Contains(mine.Substring(0, mine.LastIndexOf('/')) + "/skor: " + m.Score(), host.Screen());
 		Kit.Click(host, "NavBar/btn_next");
 		Assert.Contains("/ad: " + User.team.ad.ToUpper() + " *", host.Screen());
 
