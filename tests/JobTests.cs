@@ -132,14 +132,7 @@ public class JobTests
 		Host host = Kit.NewHost();
 		Kit.NewLeague(2, 4);
 		string club = User.team.ad.ToUpper();
-		DataOrg cup = DataManager.CreateOrg("CA16");
-		List<DataTeam> nations = DataManager.CreateTeams(TeamType.national, cup.bolge);
-		League.SetValues(Phase.playoff1, 0, false, false);
-		League.Initialize(null, cup);
-		League.CreateGroup(Phase.playoff1, new List<DataTeam> { nations[0], nations[1] }, 2);
-		League.CreateGroup(Phase.playoff2, new List<DataTeam> { nations[0], nations[2] }, 2);
-		User.SetupTeam(nations[0]);
-		GameData.Save();
+		Kit.NewPlayOffs();
 
 		Kit.ToMenu(host);
 		Assert.Contains("rowTemplates0(Clone)/t_ad: " + club, host.Screen());

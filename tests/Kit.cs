@@ -71,6 +71,19 @@ static class Kit
 		GameData.Save();
 	}
 
+	/// <summary>The nations cup's two play-off ties of the first nation of its zone, saved.</summary>
+	public static void NewPlayOffs()
+	{
+		DataOrg cup = DataManager.CreateOrg("CA16");
+		List<DataTeam> nations = DataManager.CreateTeams(TeamType.national, cup.bolge);
+		League.SetValues(Phase.playoff1, 0, false, false);
+		League.Initialize(null, cup);
+		League.CreateGroup(Phase.playoff1, new List<DataTeam> { nations[0], nations[1] }, 2);
+		League.CreateGroup(Phase.playoff2, new List<DataTeam> { nations[0], nations[2] }, 2);
+		User.SetupTeam(nations[0]);
+		GameData.Save();
+	}
+
 	/// <summary>
 	/// Plays the next week of the current phase as the match's end does (Menu_MacSonu.SaveGame): the
 	/// other matches by strength, the user's as given, then the week moves on and the game is saved.

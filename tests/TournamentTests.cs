@@ -96,13 +96,7 @@ public class TournamentTests
 		Assert.True(DataFile.LoadClass<GameData>("game_1_2").eliminated);
 		Assert.Contains(User.team.ad + " * (Eleminated)", host.Screen());
 
-		DataOrg cup = DataManager.CreateOrg("CA16");
-		List<DataTeam> nations = DataManager.CreateTeams(TeamType.national, cup.bolge);
-		League.SetValues(Phase.playoff1, 0, false, false);
-		League.Initialize(null, cup);
-		League.CreateGroup(Phase.playoff1, new List<DataTeam> { nations[0], nations[1] }, 2);
-		League.CreateGroup(Phase.playoff2, new List<DataTeam> { nations[0], nations[2] }, 2);
-		User.SetupTeam(nations[0]);
+		Kit.NewPlayOffs();
 		PlayPhase(host, false);
 		Assert.True(League.eliminated);
 		Assert.Equal(Phase.playoff1, League.phase);
