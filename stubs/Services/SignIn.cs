@@ -10,7 +10,6 @@ namespace UnityEngine
 	public interface ILocalUser
 	{
 		void Authenticate(Action<bool> callback);
-		bool authenticated { get; }
 	}
 
 	public static class Social
@@ -18,7 +17,6 @@ namespace UnityEngine
 		class NoAccount : ILocalUser
 		{
 			public void Authenticate(Action<bool> callback) { if (callback != null) callback(false); }
-			public bool authenticated { get { return false; } }
 		}
 
 		static readonly ILocalUser _user = new NoAccount();

@@ -41,9 +41,7 @@ namespace UnityEngine
 		{
 			SceneManagement.SceneManager.LoadPending();
 			Time.deltaTime = deltaTime;
-			Time.fixedDeltaTime = deltaTime;
 			Time.time += deltaTime;
-			Time.frameCount++;
 
 			foreach (Behaviour b in behaviours.ToArray())
 			{
@@ -149,49 +147,41 @@ namespace UnityEngine
 	{
 		public static float time;
 		public static float deltaTime;
-		public static float fixedDeltaTime = 0.02f;
-		public static int frameCount;
 	}
 
 	public enum KeyCode { None, A, D, R, S, X }
 
-	/// <summary>Mouse and key state that a host sets; Down and Up last one frame.</summary>
+	/// <summary>Mouse and key state that a host sets; a release (Up) lasts one frame.</summary>
 	public static class Input
 	{
 		public static Vector3 mousePosition;
 		static bool[] _buttons = new bool[3];
-		static HashSet<int> _buttonsDown = new HashSet<int>();
 		static HashSet<int> _buttonsUp = new HashSet<int>();
 		static HashSet<KeyCode> _keys = new HashSet<KeyCode>();
-		static HashSet<KeyCode> _keysDown = new HashSet<KeyCode>();
 		static HashSet<KeyCode> _keysUp = new HashSet<KeyCode>();
 
 		public static void SetMouseButton(int button, bool pressed)
 		{
 			if (_buttons[button] == pressed) return;
 			_buttons[button] = pressed;
-			(pressed ? _buttonsDown : _buttonsUp).Add(button);
+			if (!pressed) _buttonsUp.Add(button);
 		}
 
 		public static void SetKey(KeyCode key, bool pressed)
 		{
 			if (_keys.Contains(key) == pressed) return;
 			if (pressed) _keys.Add(key); else _keys.Remove(key);
-			(pressed ? _keysDown : _keysUp).Add(key);
+			if (!pressed) _keysUp.Add(key);
 		}
 
 		public static bool GetMouseButton(int button) { return _buttons[button]; }
-		public static bool GetMouseButtonDown(int button) { return _buttonsDown.Contains(button); }
 		public static bool GetMouseButtonUp(int button) { return _buttonsUp.Contains(button); }
 		public static bool GetKey(KeyCode key) { return _keys.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return _keysDown.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return _keysUp.Contains(key); }
 
 		internal static void EndFrame()
 		{
-			_buttonsDown.Clear();
 			_buttonsUp.Clear();
-			_keysDown.Clear();
 			_keysUp.Clear();
 		}
 	}
@@ -242,8 +232,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Application.Log(message + string.Empty, string.Empty, LogType.Log); }
-		public static void LogWarning(object message) { Application.Log(message + string.Empty, string.Empty, LogType.Warning); }
-		public static void LogError(object message) { Application.Log(message + string.Empty, string.Empty, LogType.Error); }
 		public static void LogException(Exception exception) { Application.Log(exception.GetType().Name + ": " + exception.Message, exception.StackTrace, LogType.Exception); }
 	}
 

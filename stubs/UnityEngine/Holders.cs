@@ -183,7 +183,6 @@ namespace UnityEngine
 		public void SetBool(string name, bool value) { _bools[name] = value; }
 		public bool GetBool(string name) { return _bools.TryGetValue(name, out bool v) && v; }
 		public void SetTrigger(string name) { _triggers.Add(name); }
-		public void ResetTrigger(string name) { _triggers.Remove(name); }
 
 		/// <summary>The child transform named after the bone, or null.</summary>
 		public Transform GetBoneTransform(HumanBodyBones bone)

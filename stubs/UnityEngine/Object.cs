@@ -13,8 +13,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
 	public class Object
 	{
 		[NonSerialized] internal bool destroyed;
@@ -93,11 +91,6 @@ namespace UnityEngine
 			Engine.objects.Add(this);
 		}
 
-		public GameObject(string name, params Type[] componentTypes) : this(name)
-		{
-			foreach (Type t in componentTypes) AddComponent(t);
-		}
-
 		public Transform transform { get { return _transform; } }
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return _activeSelf; } }
@@ -146,20 +139,6 @@ namespace UnityEngine
 			foreach (Component c in components)
 				if (!c.destroyed && type.IsInstanceOfType(c)) return c;
 			return null;
-		}
-
-		public T[] GetComponents<T>()
-		{
-			List<T> list = new List<T>();
-			foreach (Component c in components)
-				if (!c.destroyed && c is T t) list.Add(t);
-			return list.ToArray();
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive = false)
-		{
-			T[] all = GetComponentsInChildren<T>(includeInactive);
-			return all.Length > 0 ? all[0] : default(T);
 		}
 
 		/// <summary>The object's own components first, then its children's, depth first.</summary>
@@ -226,8 +205,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
-		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive = false) { return owner.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
 
@@ -255,8 +232,6 @@ namespace UnityEngine
 			set { _enabled = value; }
 		}
 
-		public bool isActiveAndEnabled { get { return _enabled && owner != null && owner.activeInHierarchy; } }
-
 		[NonSerialized] internal bool awoken;
 		[NonSerialized] internal bool started;
 	}
@@ -268,13 +243,6 @@ namespace UnityEngine
 		{
 			Engine.invokes.Add(new Engine.Invocation(this, methodName, Time.time + time));
 		}
-
-		public void CancelInvoke()
-		{
-			Engine.invokes.RemoveAll(x => x.target == this);
-		}
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -306,19 +274,7 @@ namespace UnityEngine
 			if (newParent != null && owner.activeInHierarchy) Engine.AwakeHierarchy(owner);
 		}
 
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-
-		public Transform root
-		{
-			get
-			{
-				Transform t = this;
-				while (t._parent != null) t = t._parent;
-				return t;
-			}
-		}
 
 		/// <summary>A direct child of that name; a path "a/b" walks down one name a level.</summary>
 		public Transform Find(string n)
@@ -336,7 +292,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; } }
-		public Quaternion localRotation { get { return _localRotation; } set { _localRotation = value; } }
 		public Vector3 localScale { get { return _localScale; } set { _localScale = value; } }
 
 		public Vector3 lossyScale
@@ -374,9 +329,6 @@ namespace UnityEngine
 			set { rotation = Quaternion.LookRotation(value); }
 		}
 
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			return position + rotation * Vector3.Scale(lossyScale, p);
@@ -397,18 +349,10 @@ namespace UnityEngine
 			if (dir != Vector3.zero) rotation = Quaternion.LookRotation(dir, worldUp);
 		}
 
-		public void LookAt(Transform target) { LookAt(target.position); }
-
-		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
+		/// <summary>Turns angle degrees about the axis, given in the object's own space.</summary>
+		public void Rotate(Vector3 axis, float angle)
 		{
-			if (relativeTo == Space.Self) _localRotation = _localRotation * Quaternion.AngleAxis(angle, axis);
-			else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-		}
-
-		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-		{
-			if (relativeTo == Space.Self) _localRotation = _localRotation * Quaternion.Euler(eulers);
-			else rotation = Quaternion.Euler(eulers) * rotation;
+			_localRotation = _localRotation * Quaternion.AngleAxis(angle, axis);
 		}
 	}
 
