@@ -20,7 +20,7 @@ namespace UnityEngine
 		internal static List<Behaviour> behaviours = new List<Behaviour>();
 		internal static List<Invocation> invokes = new List<Invocation>();
 		static List<KeyValuePair<Object, float>> _destroys = new List<KeyValuePair<Object, float>>();
-		static Dictionary<string, MethodInfo> _methods = new Dictionary<string, MethodInfo>();
+		static Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
 
 		internal class Invocation
 		{
@@ -131,7 +131,7 @@ namespace UnityEngine
 
 		static MethodInfo Find(Type type, string method)
 		{
-			string key = type.FullName + ":" + method;
+			(Type, string) key = (type, method);
 			if (_methods.TryGetValue(key, out MethodInfo found)) return found;
 			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			{
