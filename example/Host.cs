@@ -72,6 +72,7 @@ public class Host
 	public Host(string saveFolder)
 	{
 		Application.persistentDataPath = saveFolder;
+		System.IO.Directory.CreateDirectory(saveFolder);
 		SceneManager.builder = Build;
 		BitControl.lookupHook = Layout;
 	}

@@ -36,7 +36,6 @@ public static class DataFile
 
 	public static void SaveClass<T>(string key, T data) where T : class
 	{
-		Directory.CreateDirectory(persistentDataPath);
 		Serializer.Save<T>(FilePath(key), data);
 	}
 

@@ -27,7 +27,7 @@ public class Init : MonoBehaviour
 			
 				Menu_Login.current.LoginStart();
 				
-			});
+			}, false);
 		}
 	}
 }

@@ -235,6 +235,7 @@ public class Menu_Gruplar : BaseGUIMenu
 
    private void ShowGroupDetails(GroupManager group)
    {
+      _selGroup = _groups.IndexOf(group);
       LoadGroupMatches(group);
       LoadGroupStandign(group, grid_standing);
    }

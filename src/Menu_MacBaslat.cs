@@ -80,7 +80,7 @@ public class Menu_MacBaslat : BaseGUIMenu
     {
         List<Player> temp = new List<Player>();
 
-        if (team == User.team)
+        if (team.id == User.team.id)
         {
             temp = User.GetAcePlayers();
         }

@@ -258,7 +258,7 @@ public class JobTests
 		Host host = Kit.ToMenu();
 		Kit.Click(host, "Menu/pnl_buttons/btn2", "Menu_Ana/btn_new", "Menu_HizliMac/grid1/_rowTemplate(Clone)#2", "Menu_HizliMac/btn_n2",
 			"Menu_HizliMac/grid2/_rowTemplate(Clone)#5", "NavBar/btn_next");
-		Assert.StartsWith("[scene stadium] Game.scene=game1 Game.mode=none Game.matchMode=friendly match: Aragast FC - ", host.stadiumRequests[0]);
+		Assert.StartsWith("[scene stadium] Game.scene=game1 Game.mode=none Game.matchMode=friendly match: Anvarak FC - ", host.stadiumRequests[0]);
 
 		// The match's end, as Menu_MacSonu.SaveGame leaves a friendly.
 		Game.match.durum = 1;
@@ -272,7 +272,7 @@ public class JobTests
 		Kit.Click(host, "NavBar/btn_back");
 		Assert.Contains("rowTemplates1(Clone)/info: LAST MATCH  (Club)", host.Screen());
 		Assert.Contains("rowTemplates1(Clone)/skor: 2 - 1", host.Screen());
-		Assert.Contains("rowTemplates1(Clone)/t1_ad: ARAGAST FC *", host.Screen());
+		Assert.Contains("rowTemplates1(Clone)/t1_ad: ANVARAK FC *", host.Screen());
 	}
 
 	[Fact]

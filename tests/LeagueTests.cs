@@ -9,6 +9,7 @@ public class LeagueTests
 	static void NewSaves()
 	{
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "shootout-tests", System.Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Application.persistentDataPath);
 	}
 
 	static DataMatch Match(int week, DataTeam home, DataTeam away, int score1, int score2)
@@ -163,7 +164,6 @@ public class LeagueTests
 		Assert.Equal(1, ShopData.current.product_noads);
 		string old = Application.persistentDataPath;
 		NewSaves();
-		Directory.CreateDirectory(Application.persistentDataPath);
 		File.Copy(Path.Combine(old, "sdata"), Path.Combine(Application.persistentDataPath, "sdata"));
 		ShopData.Load();
 		Assert.Equal(0, ShopData.current.product_noads);

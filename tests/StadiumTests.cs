@@ -40,6 +40,7 @@ public class StadiumTests
 	public void Job15_HighScoreLevels_ScoreCarriesOverAndTheBestIsSaved()
 	{
 		Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "shootout-tests", System.Guid.NewGuid().ToString("N"));
+		System.IO.Directory.CreateDirectory(Application.persistentDataPath);
 		HSGameData.Load();
 		Level.Initialize();
 		Level.Create(42, 16, 20, 14, false, false);
@@ -157,6 +158,7 @@ public class StadiumTests
 	public void BestScore_SavedOnlyWhenHigherOrSameAtALaterLevel()
 	{
 		Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "shootout-tests", System.Guid.NewGuid().ToString("N"));
+		System.IO.Directory.CreateDirectory(Application.persistentDataPath);
 		HSGameData.Load();
 		HSGameData.current.level = 3;
 		HSGameData.current.score = 20;
