@@ -59,9 +59,6 @@ public static class DataFile
 
 	public static void DeleteFile(string key)
 	{
-		if (Exists(key))
-		{
-			File.Delete(FilePath(key));
-		}
+		File.Delete(FilePath(key));
 	}
 }

@@ -7,21 +7,19 @@ using UnityEngine;
 public class FadeController : MonoBehaviour
 {
 	Renderer _renderer;
-	RenderMode _mode;
 	float _duration;
 	float _time = -1f;
 
 	public void Fade(RenderMode mode, float duration)
 	{
 		_renderer = GetComponent<Renderer>();
-		_mode = mode;
 		_duration = duration;
 		_time = 0f;
 	}
 
 	void Update()
 	{
-		if (_time < 0f || _renderer == null || _mode != RenderMode.Fade) return;
+		if (_time < 0f || _renderer == null) return;
 
 		_time += Time.deltaTime;
 		float alpha = _duration > 0f ? 1f - Mathf.Clamp01(_time / _duration) : 0f;

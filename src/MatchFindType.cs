@@ -1,4 +1,4 @@
 public enum MatchFindType
 {
-	all, played, notPlayed
+	all, played
 }

@@ -1,4 +1,4 @@
 public enum RenderMode
 {
-	Opaque, Fade
+	Fade
 }

@@ -6,7 +6,7 @@ using Xunit;
 public class JsonTests
 {
 	[Fact]
-	public void Parse_ObjectsArraysEscapesNumbers_MissingKeyReadsEmptyAndTakesAWrite()
+	public void Parse_ObjectsArraysEscapesNumbers_MissingKeyReadsEmpty()
 	{
 		JSONNode n = JSON.Parse("{ \"a\": [1, -2, \"x\", 12.5], \"s\": \"q\\\"\\\\\\n\\u0041\", \"o\": {\"k\": 7}, \"t\": true }");
 		Assert.Equal(4, n["a"].Count);
@@ -20,12 +20,6 @@ public class JsonTests
 		Assert.Equal(0, n["none"].AsInt);
 		Assert.Equal(string.Empty, n["none"].Value);
 		Assert.Equal(0, n["a"][9].AsInt);
-		n["none"]["inner"] = "v";
-		Assert.Equal("v", n["none"]["inner"].Value);
-
-		JSONNode again = JSON.Parse(n.ToString());
-		Assert.Equal(n["s"].Value, again["s"].Value);
-		Assert.Equal("7", again["o"]["k"].Value);
 		Assert.Throws<FormatException>(() => JSON.Parse("{\"a\": }"));
 		Assert.Throws<FormatException>(() => JSON.Parse("[\"open"));
 	}

@@ -2,9 +2,8 @@
  * SimpleJSON's base node, its value node and the lazy creator. JSONNode gives every node the same
  * surface (indexers, Value, AsInt, AsObject, Childs, Count, Add, Remove, text and binary output), so
  * callers can walk parsed data without checking types. JSONData holds one value as text. A lookup
- * that misses hands back a JSONLazyCreator bound to the container (and key) that missed: it reads
- * as empty, and a value written into it is added to that container. Parse reads JSON text into
- * these nodes.
+ * that misses hands back a JSONLazyCreator, which reads as empty and whose own lookups miss again.
+ * Parse reads JSON text into these nodes.
  */
 using System;
 using System.Collections.Generic;
@@ -18,30 +17,48 @@ namespace SimpleJSON
 	{
 		public virtual JSONNode this[int aIndex]
 		{
-			get { return null; }
-			set { }
+			get
+			{
+				return null;
+			}
+			set
+			{
+			}
 		}
 
 		public virtual JSONNode this[string aKey]
 		{
-			get { return null; }
-			set { }
+			get
+			{
+				return null;
+			}
+			set
+			{
+			}
 		}
 
 		public virtual string Value
 		{
-			get { return string.Empty; }
-			set { }
+			get
+			{
+				return string.Empty;
+			}
 		}
 
 		public virtual int Count
 		{
-			get { return 0; }
+			get
+			{
+				return 0;
+			}
 		}
 
 		public virtual IEnumerable<JSONNode> Childs
 		{
-			get { yield break; }
+			get
+			{
+				yield break;
+			}
 		}
 
 		/// <summary>
@@ -63,12 +80,14 @@ namespace SimpleJSON
 				}
 				return 0;
 			}
-			set { this.Value = value.ToString(CultureInfo.InvariantCulture); }
 		}
 
 		public virtual JSONClass AsObject
 		{
-			get { return this as JSONClass; }
+			get
+			{
+				return this as JSONClass;
+			}
 		}
 
 		public virtual void Add(string aKey, JSONNode aItem)
@@ -90,11 +109,6 @@ namespace SimpleJSON
 			return aNode;
 		}
 
-		public override string ToString()
-		{
-			return "JSONNode";
-		}
-
 		public virtual string ToString(string aPrefix)
 		{
 			return this.ToString();
@@ -104,14 +118,9 @@ namespace SimpleJSON
 		{
 		}
 
-		public static implicit operator JSONNode(string s)
+		public static implicit operator string(JSONNode aNode)
 		{
-			return new JSONData(s);
-		}
-
-		public static implicit operator string(JSONNode d)
-		{
-			return d == null ? null : d.Value;
+			return aNode == null ? null : aNode.Value;
 		}
 
 		public static string Escape(string aText)
@@ -150,118 +159,118 @@ namespace SimpleJSON
 			return result;
 		}
 
-		static void SkipSpace(string s, ref int pos)
+		private static void SkipSpace(string aJSON, ref int aPos)
 		{
-			while (pos < s.Length && char.IsWhiteSpace(s[pos]))
+			while (aPos < aJSON.Length && char.IsWhiteSpace(aJSON[aPos]))
 			{
-				pos++;
+				aPos++;
 			}
 		}
 
-		static void Expect(string s, ref int pos, char c)
+		private static void Expect(string aJSON, ref int aPos, char aChar)
 		{
-			SkipSpace(s, ref pos);
-			if (pos >= s.Length || s[pos] != c)
+			SkipSpace(aJSON, ref aPos);
+			if (aPos >= aJSON.Length || aJSON[aPos] != aChar)
 			{
-				throw new FormatException("JSON: '" + c + "' expected at " + pos);
+				throw new FormatException("JSON: '" + aChar + "' expected at " + aPos);
 			}
-			pos++;
+			aPos++;
 		}
 
-		static JSONNode ParseValue(string s, ref int pos)
+		private static JSONNode ParseValue(string aJSON, ref int aPos)
 		{
-			SkipSpace(s, ref pos);
-			if (pos >= s.Length)
+			SkipSpace(aJSON, ref aPos);
+			if (aPos >= aJSON.Length)
 			{
-				throw new FormatException("JSON: value expected at " + pos);
+				throw new FormatException("JSON: value expected at " + aPos);
 			}
-			char c = s[pos];
+			char c = aJSON[aPos];
 			if (c == '{')
 			{
 				JSONClass obj = new JSONClass();
-				pos++;
-				SkipSpace(s, ref pos);
-				if (pos < s.Length && s[pos] == '}')
+				aPos++;
+				SkipSpace(aJSON, ref aPos);
+				if (aPos < aJSON.Length && aJSON[aPos] == '}')
 				{
-					pos++;
+					aPos++;
 					return obj;
 				}
 				while (true)
 				{
-					SkipSpace(s, ref pos);
-					string key = ParseString(s, ref pos);
-					Expect(s, ref pos, ':');
-					obj.Add(key, ParseValue(s, ref pos));
-					SkipSpace(s, ref pos);
-					if (pos < s.Length && s[pos] == ',')
+					SkipSpace(aJSON, ref aPos);
+					string key = ParseString(aJSON, ref aPos);
+					Expect(aJSON, ref aPos, ':');
+					obj.Add(key, ParseValue(aJSON, ref aPos));
+					SkipSpace(aJSON, ref aPos);
+					if (aPos < aJSON.Length && aJSON[aPos] == ',')
 					{
-						pos++;
+						aPos++;
 						continue;
 					}
-					Expect(s, ref pos, '}');
+					Expect(aJSON, ref aPos, '}');
 					return obj;
 				}
 			}
 			if (c == '[')
 			{
 				JSONArray array = new JSONArray();
-				pos++;
-				SkipSpace(s, ref pos);
-				if (pos < s.Length && s[pos] == ']')
+				aPos++;
+				SkipSpace(aJSON, ref aPos);
+				if (aPos < aJSON.Length && aJSON[aPos] == ']')
 				{
-					pos++;
+					aPos++;
 					return array;
 				}
 				while (true)
 				{
-					array.Add(null, ParseValue(s, ref pos));
-					SkipSpace(s, ref pos);
-					if (pos < s.Length && s[pos] == ',')
+					array.Add(null, ParseValue(aJSON, ref aPos));
+					SkipSpace(aJSON, ref aPos);
+					if (aPos < aJSON.Length && aJSON[aPos] == ',')
 					{
-						pos++;
+						aPos++;
 						continue;
 					}
-					Expect(s, ref pos, ']');
+					Expect(aJSON, ref aPos, ']');
 					return array;
 				}
 			}
 			if (c == '"')
 			{
-				return new JSONData(ParseString(s, ref pos));
+				return new JSONData(ParseString(aJSON, ref aPos));
 			}
-			int start = pos;
-			while (pos < s.Length && (char.IsLetterOrDigit(s[pos]) || s[pos] == '-' || s[pos] == '+' || s[pos] == '.'))
+			int start = aPos;
+			while (aPos < aJSON.Length && (char.IsLetterOrDigit(aJSON[aPos]) || aJSON[aPos] == '-' || aJSON[aPos] == '+' || aJSON[aPos] == '.'))
 			{
-				pos++;
+				aPos++;
 			}
-			if (pos == start)
+			if (aPos == start)
 			{
-				throw new FormatException("JSON: unexpected '" + c + "' at " + pos);
+				throw new FormatException("JSON: unexpected '" + c + "' at " + aPos);
 			}
-			return new JSONData(s.Substring(start, pos - start));
+			return new JSONData(aJSON.Substring(start, aPos - start));
 		}
 
-		static string ParseString(string s, ref int pos)
+		private static string ParseString(string aJSON, ref int aPos)
 		{
-			if (pos >= s.Length || s[pos] != '"')
+			if (aPos >= aJSON.Length || aJSON[aPos] != '"')
 			{
-				throw new FormatException("JSON: string expected at " + pos);
+				throw new FormatException("JSON: string expected at " + aPos);
 			}
-			pos++;
+			aPos++;
 			StringBuilder text = new StringBuilder();
-			while (pos < s.Length && s[pos] != '"')
+			while (aPos < aJSON.Length && aJSON[aPos] != '"')
 			{
-				char c = s[pos++];
+				char c = aJSON[aPos++];
 				if (c != '\\')
 				{
 					text.Append(c);
 					continue;
 				}
-				if (pos >= s.Length)
+				if (aPos >= aJSON.Length)
 				{
 					break;
 				}
-				char e = s[pos++];
+				char e = aJSON[aPos++];
 				switch (e)
 				{
 					case 'n': text.Append('\n'); break;
@@ -270,17 +279,17 @@ namespace SimpleJSON
 					case 'b': text.Append('\b'); break;
 					case 'f': text.Append('\f'); break;
 					case 'u':
-						text.Append((char)int.Parse(s.Substring(pos, 4), NumberStyles.HexNumber));
-						pos += 4;
+						text.Append((char)int.Parse(aJSON.Substring(aPos, 4), NumberStyles.HexNumber));
+						aPos += 4;
 						break;
 					default: text.Append(e); break;
 				}
 			}
-			if (pos >= s.Length)
+			if (aPos >= aJSON.Length)
 			{
 				throw new FormatException("JSON: unterminated string");
 			}
-			pos++;
+			aPos++;
 			return text.ToString();
 		}
 	}
@@ -296,94 +305,37 @@ namespace SimpleJSON
 
 		public override string Value
 		{
-			get { return this.m_Data; }
-			set { this.m_Data = value; }
-		}
-
-		public override string ToString()
-		{
-			return "\"" + JSONNode.Escape(this.m_Data) + "\"";
-		}
-
-		public override void Serialize(BinaryWriter aWriter)
-		{
-			aWriter.Write((byte)3);
-			aWriter.Write(this.m_Data);
+			get
+			{
+				return this.m_Data;
+			}
 		}
 	}
 
 	public class JSONLazyCreator : JSONNode
 	{
-		private JSONNode m_Node;
-		private string m_Key;
-
 		public JSONLazyCreator(JSONNode aNode)
 		{
-			this.m_Node = aNode;
-			this.m_Key = null;
 		}
 
 		public JSONLazyCreator(JSONNode aNode, string aKey)
 		{
-			this.m_Node = aNode;
-			this.m_Key = aKey;
-		}
-
-		/// <summary>
-		/// Puts the written node where the lookup missed: under the key in an object, at the end of
-		/// an array.
-		/// </summary>
-		private void Set(JSONNode aVal)
-		{
-			if (this.m_Key == null)
-			{
-				this.m_Node.Add(null, aVal);
-			}
-			else
-			{
-				this.m_Node[this.m_Key] = aVal;
-			}
-			this.m_Node = null;
 		}
 
 		public override JSONNode this[int aIndex]
 		{
-			get { return new JSONLazyCreator(this); }
-			set
+			get
 			{
-				JSONArray array = new JSONArray();
-				array.Add(null, value);
-				this.Set(array);
+				return new JSONLazyCreator(this);
 			}
 		}
 
 		public override JSONNode this[string aKey]
 		{
-			get { return new JSONLazyCreator(this, aKey); }
-			set
+			get
 			{
-				JSONClass obj = new JSONClass();
-				obj.Add(aKey, value);
-				this.Set(obj);
+				return new JSONLazyCreator(this, aKey);
 			}
-		}
-
-		public override string Value
-		{
-			get { return string.Empty; }
-			set { this.Set(new JSONData(value)); }
-		}
-
-		public override void Add(string aKey, JSONNode aItem)
-		{
-			JSONClass obj = new JSONClass();
-			obj.Add(aKey, aItem);
-			this.Set(obj);
-		}
-
-		public override string ToString()
-		{
-			return string.Empty;
 		}
 	}
 }

@@ -2,8 +2,8 @@
  * Stand-in for the engine's GUI toolkit (Bitverse.Unity.Gui): controls are MonoBehaviours whose
  * children are the controls of their child objects. Nothing is drawn; each control holds its text,
  * image, colour, place and size, and a control shows when it and all its parents are Visible. The
- * mouse events are raised by a host through the Raise methods; a control that is disabled, or
- * outside the stage's active (modal) window, takes no events. FindControl and GetControlInChildren
+ * mouse events are raised by a host through the Raise methods (MouseMove is never raised); a
+ * control that is disabled, or outside the stage's active (modal) window, takes no events. FindControl and GetControlInChildren
  * search the descendants by name and give null for a name that isn't there, unless a host has set
  * lookupHook to stand in for a scene's layout.
  */
@@ -13,7 +13,7 @@ using UnityEngine;
 
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { MiddleLeft, MiddleCenter }
 }
 
 namespace Bitverse.Unity.Gui
@@ -27,7 +27,7 @@ namespace Bitverse.Unity.Gui
 	public class MouseEventArgs { }
 
 	[Flags]
-	public enum AnchorStyles { None = 0, Top = 1, Bottom = 2, Left = 4, Right = 8 }
+	public enum AnchorStyles { Top = 1, Bottom = 2, Right = 4 }
 
 	public struct Point
 	{
@@ -88,12 +88,11 @@ namespace Bitverse.Unity.Gui
 		Size _size;
 		Vector2 _scale = Vector2.one;
 		[NonSerialized] object _data;
-		[NonSerialized] Guid _id = Guid.NewGuid();
 
 		public Vector2 ScalePivot;
 		public float RotationAngle;
 		public Vector2 RotationPivot;
-		public AnchorStyles Anchor = AnchorStyles.Top | AnchorStyles.Left;
+		public AnchorStyles Anchor;
 		public bool CenterHorizontal;
 		public bool CenterVertical;
 		public TextAnchor textAnchor = TextAnchor.MiddleCenter;
@@ -104,7 +103,7 @@ namespace Bitverse.Unity.Gui
 		public event MouseDownEventHandler MouseDown;
 		public event MouseUpEventHandler MouseUp;
 		public event MouseEnterEventHandler MouseEnter;
-		public event MouseMoveEventHandler MouseMove;
+		public event MouseMoveEventHandler MouseMove { add { } remove { } }
 
 		public string Text { get { return _text; } set { _text = value ?? string.Empty; } }
 		public Texture Image { get { return _image; } set { _image = value; } }
@@ -113,7 +112,7 @@ namespace Bitverse.Unity.Gui
 		public Color Color { get { return _color; } set { _color = value; } }
 		public void SetColor(Color color) { _color = color; }
 		public object Data { get { return _data; } set { _data = value; } }
-		public Guid ID { get { return _id; } set { _id = value; } }
+		public Guid ID { set { } }
 		public Point Location { get { return _location; } set { _location = value; } }
 		public Size Size { get { return _size; } set { _size = value; } }
 		public Vector2 Scale { get { return _scale; } set { _scale = value; } }
@@ -234,13 +233,6 @@ namespace Bitverse.Unity.Gui
 			_hovered = this;
 			if (!TakesEvents) return false;
 			if (MouseEnter != null) MouseEnter(this, position);
-			return true;
-		}
-
-		public bool RaiseMouseMove(Vector2 position)
-		{
-			if (!TakesEvents) return false;
-			if (MouseMove != null) MouseMove(this, position);
 			return true;
 		}
 	}

@@ -7,7 +7,7 @@ using System;
 
 namespace UnityEngine.Advertisements
 {
-	public enum ShowResult { Failed, Skipped, Finished }
+	public enum ShowResult { Failed }
 
 	public class ShowOptions
 	{
@@ -40,7 +40,7 @@ namespace UnityEngine.Advertisements
 
 namespace GoogleMobileAds.Api
 {
-	public enum AdPosition { Top, Bottom }
+	public enum AdPosition { Top }
 
 	public class AdSize
 	{
@@ -57,15 +57,13 @@ namespace GoogleMobileAds.Api
 
 	public class BannerView
 	{
-		bool _shown;
-
-		public event EventHandler<EventArgs> OnAdLoaded;
+		public event EventHandler<EventArgs> OnAdLoaded { add { } remove { } }
 
 		public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
 
 		public void LoadAd(AdRequest request) { }
-		public void Show() { _shown = true; }
-		public void Hide() { _shown = false; }
-		public void Destroy() { _shown = false; }
+		public void Show() { }
+		public void Hide() { }
+		public void Destroy() { }
 	}
 }

@@ -8,13 +8,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
-	public enum ProductType { Consumable, NonConsumable, Subscription }
+	public enum ProductType { NonConsumable }
 
-	public enum PurchaseProcessingResult { Complete, Pending }
+	public enum PurchaseProcessingResult { Complete }
 
-	public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+	public enum PurchaseFailureReason { PaymentDeclined }
 
-	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+	public enum InitializationFailureReason { }
 
 	public interface IPurchasingModule { }
 
@@ -29,20 +29,16 @@ namespace UnityEngine.Purchasing
 	public interface IStoreListener
 	{
 		void OnInitialized(IStoreController controller, IExtensionProvider extensions);
-		void OnInitializeFailed(InitializationFailureReason error);
-		PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
 		void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason);
 	}
 
 	public class ProductDefinition
 	{
 		public string id { get; private set; }
-		public ProductType type { get; private set; }
 
 		public ProductDefinition(string id, ProductType type)
 		{
 			this.id = id;
-			this.type = type;
 		}
 	}
 
@@ -82,8 +78,6 @@ namespace UnityEngine.Purchasing
 
 		public ProductCollection(List<Product> all) { _all = all; }
 
-		public Product[] all { get { return _all.ToArray(); } }
-
 		public Product WithID(string id)
 		{
 			return _all.Find(p => p.definition.id == id);
@@ -92,9 +86,7 @@ namespace UnityEngine.Purchasing
 
 	public class PurchaseEventArgs
 	{
-		public Product purchasedProduct { get; private set; }
-
-		public PurchaseEventArgs(Product purchasedProduct) { this.purchasedProduct = purchasedProduct; }
+		public Product purchasedProduct { get; }
 	}
 
 	public class StandardPurchasingModule : IPurchasingModule

@@ -12,13 +12,7 @@ namespace GooglePlayGames.Native.Cwrapper
 	{
 		public enum ResponseStatus
 		{
-			VALID = 1,
-			VALID_BUT_STALE = 2,
-			ERROR_LICENSE_CHECK_FAILED = -1,
-			ERROR_INTERNAL = -2,
 			ERROR_NOT_AUTHORIZED = -3,
-			ERROR_VERSION_UPDATE_REQUIRED = -4,
-			ERROR_TIMEOUT = -5,
 		}
 	}
 
@@ -40,7 +34,7 @@ namespace GooglePlayGames.Native.Cwrapper
 
 namespace GooglePlayGames.Native.PInvoke
 {
-	public abstract class BaseReferenceHolder : IDisposable
+	public abstract class BaseReferenceHolder
 	{
 		HandleRef _self;
 
@@ -52,13 +46,6 @@ namespace GooglePlayGames.Native.PInvoke
 		protected HandleRef SelfPtr() { return _self; }
 
 		protected abstract void CallDispose(HandleRef selfPointer);
-
-		public void Dispose()
-		{
-			if (_self.Handle == IntPtr.Zero) return;
-			CallDispose(_self);
-			_self = new HandleRef(this, IntPtr.Zero);
-		}
 	}
 
 	public class NativeVideoCapabilities : BaseReferenceHolder

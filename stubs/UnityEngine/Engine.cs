@@ -61,7 +61,6 @@ namespace UnityEngine
 			}
 			RunAll("LateUpdate");
 			RunAll("OnGUI");
-			Input.EndFrame();
 
 			foreach (KeyValuePair<Object, float> d in _destroys.ToArray())
 			{
@@ -149,44 +148,20 @@ namespace UnityEngine
 		public static float deltaTime;
 	}
 
-	public enum KeyCode { None, A, D, R, S, X }
+	public enum KeyCode { A, D, R, S, X }
 
-	/// <summary>Mouse and key state that a host sets; a release (Up) lasts one frame.</summary>
+	/// <summary>The mouse position, which a host may set; no mouse button or key is ever down here.</summary>
 	public static class Input
 	{
 		public static Vector3 mousePosition;
-		static bool[] _buttons = new bool[3];
-		static HashSet<int> _buttonsUp = new HashSet<int>();
-		static HashSet<KeyCode> _keys = new HashSet<KeyCode>();
-		static HashSet<KeyCode> _keysUp = new HashSet<KeyCode>();
 
-		public static void SetMouseButton(int button, bool pressed)
-		{
-			if (_buttons[button] == pressed) return;
-			_buttons[button] = pressed;
-			if (!pressed) _buttonsUp.Add(button);
-		}
-
-		public static void SetKey(KeyCode key, bool pressed)
-		{
-			if (_keys.Contains(key) == pressed) return;
-			if (pressed) _keys.Add(key); else _keys.Remove(key);
-			if (!pressed) _keysUp.Add(key);
-		}
-
-		public static bool GetMouseButton(int button) { return _buttons[button]; }
-		public static bool GetMouseButtonUp(int button) { return _buttonsUp.Contains(button); }
-		public static bool GetKey(KeyCode key) { return _keys.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return _keysUp.Contains(key); }
-
-		internal static void EndFrame()
-		{
-			_buttonsUp.Clear();
-			_keysUp.Clear();
-		}
+		public static bool GetMouseButton(int button) { return false; }
+		public static bool GetMouseButtonUp(int button) { return false; }
+		public static bool GetKey(KeyCode key) { return false; }
+		public static bool GetKeyUp(KeyCode key) { return false; }
 	}
 
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
+	public enum ScreenOrientation { Portrait, LandscapeLeft }
 
 	public static class SleepTimeout
 	{
@@ -203,9 +178,9 @@ namespace UnityEngine
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
 	}
 
-	public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, OSXPlayer, IPhonePlayer, Android }
+	public enum RuntimePlatform { LinuxPlayer, IPhonePlayer, Android }
 
-	public enum LogType { Error, Assert, Warning, Log, Exception }
+	public enum LogType { Log, Exception }
 
 	public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
@@ -248,32 +223,23 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Loads assets from the Resources folder beside the build. Only text assets exist here
-	/// (.json, .txt, .bytes, .xml); anything else comes back null, as a missing asset does.
+	/// Loads assets from the Resources folder beside the build. Only text assets exist here (the
+	/// .json data); anything else comes back null, as a missing asset does.
 	/// </summary>
 	public static class Resources
 	{
-		static readonly string[] _textExtensions = { ".json", ".txt", ".bytes", ".xml" };
 		static Dictionary<string, TextAsset> _cache = new Dictionary<string, TextAsset>();
 
 		public static Object Load(string path)
 		{
 			if (_cache.TryGetValue(path, out TextAsset cached)) return cached;
-			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path);
-			foreach (string ext in _textExtensions)
-			{
-				if (File.Exists(file + ext))
-				{
-					TextAsset asset = new TextAsset(File.ReadAllText(file + ext));
-					asset.name = Path.GetFileName(path);
-					_cache[path] = asset;
-					return asset;
-				}
-			}
-			return null;
+			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
+			if (!File.Exists(file)) return null;
+			TextAsset asset = new TextAsset(File.ReadAllText(file));
+			asset.name = Path.GetFileName(path);
+			_cache[path] = asset;
+			return asset;
 		}
-
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 	}
 }
 

@@ -2,27 +2,19 @@
  * Stand-in for the engine parts that render, play or simulate (UnityEngine): nothing is drawn,
  * heard or simulated here, so each is a plain holder of the state that the scripts set and read.
  * The camera does real projection math (pinhole camera on its transform), the animator remembers
- * the state it last played, its bools and triggers, and finds bone transforms among its children
- * by the bone's name.
+ * the state it last played and its bools, and finds bone transforms among its children by the
+ * bone's name.
  */
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Texture : Object
-	{
-		public int width;
-		public int height;
-	}
+	public class Texture : Object { }
 
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-		}
+		public Texture2D(int width, int height) { }
 	}
 
 	public class Sprite : Object { }
@@ -97,7 +89,6 @@ namespace UnityEngine
 
 		public int positionCount
 		{
-			get { return _positions.Count; }
 			set
 			{
 				while (_positions.Count < value) _positions.Add(Vector3.zero);
@@ -164,7 +155,6 @@ namespace UnityEngine
 		[NonSerialized] string[] _states = new string[4];
 		[NonSerialized] float[] _times = new float[4];
 		[NonSerialized] Dictionary<string, bool> _bools = new Dictionary<string, bool>();
-		[NonSerialized] HashSet<string> _triggers = new HashSet<string>();
 
 		public Vector3 velocity { get { return Vector3.zero; } }
 
@@ -182,7 +172,7 @@ namespace UnityEngine
 
 		public void SetBool(string name, bool value) { _bools[name] = value; }
 		public bool GetBool(string name) { return _bools.TryGetValue(name, out bool v) && v; }
-		public void SetTrigger(string name) { _triggers.Add(name); }
+		public void SetTrigger(string name) { }
 
 		/// <summary>The child transform named after the bone, or null.</summary>
 		public Transform GetBoneTransform(HumanBodyBones bone)
