@@ -4,8 +4,8 @@
  * screen as text. The scenes "init" and "menu" are built here, each screen a BitWindow on its own
  * object with its serialized fields filled as the scene holds them; the layout that the scene
  * holds beyond those fields is made on the spot, when the scripts look a control up by name. The
- * 3D scenes (the stadium and its games) are not built: a request for one is printed and the run
- * goes on.
+ * 3D scenes (the stadium and its games) are not built: a request for one is printed after the
+ * screen that asked for it, and the run goes on.
  */
 using System;
 using System.Collections;
@@ -52,7 +52,7 @@ public class Host
 		{ "Menu_Login/btn_2", "PLAY OFFLINE" },
 	};
 
-	/// <summary>Fields that the scene holds inside a panel of the screen (a panel the scripts show and hide).</summary>
+	/// <summary>Fields and controls that the scene holds inside a panel of the screen (a panel the scripts show and hide).</summary>
 	static readonly Dictionary<string, string> _panels = new Dictionary<string, string>
 	{
 		{ "Menu_Login/btn_1", "panel" },
@@ -61,13 +61,33 @@ public class Host
 		{ "NavBar/title_text", "title" },
 		{ "Menu_TurnuvaBaslat/gridTeams", "pnlTeams" },
 		{ "Menu_TurnuvaBaslat/gridGroups", "pnlGroups" },
+		{ "Menu/btn_sound", "pnl_settings" },
+		{ "Menu/btn_settings", "pnl_settings" },
+		{ "Menu_YeniOrg/SL", "orgs 1" },
+		{ "Menu_YeniOrg/CA16", "orgs 2" },
+		{ "Menu_Gruplar/grid_standing", "panels0" },
+		{ "Menu_Gruplar/grid_weeks", "panels0" },
+		{ "Menu_Gruplar/grid_groups", "panels1" },
+		{ "Menu_Gruplar/grid_matches", "panels2" },
 	};
+
+	/// <summary>Controls that a screen's script looks up and its scene doesn't hold (CL and EL are entered from a season's end).</summary>
+	static readonly string[] _absent = { "Menu_YeniOrg/CL", "Menu_YeniOrg/EL" };
+
+	/// <summary>The screens whose scene sets showSettings, with which Menu shows its settings panel.</summary>
+	static readonly Type[] _settingsScreens = { typeof(Menu_Ana) };
 
 	/// <summary>Each 3D scene asked for, as printed.</summary>
 	public readonly List<string> stadiumRequests = new List<string>();
 
-	/// <summary>Receives each line the host prints of its own (scene requests).</summary>
+	/// <summary>Receives each line the host prints of its own (scene requests, each after the screen that asked).</summary>
 	public Action<string> output = Console.WriteLine;
+
+	/// <summary>The scene loads the engine stand-in holds for the next frame, which clears the screen before the builder sees them.</summary>
+	static readonly FieldInfo _pendingLoads = typeof(SceneManager).GetField("_pending", BindingFlags.NonPublic | BindingFlags.Static);
+
+	/// <summary>The visible screen as it was when a scene load was asked for.</summary>
+	string _lastScreen = string.Empty;
 
 	public Host(string saveFolder)
 	{
@@ -86,7 +106,10 @@ public class Host
 	public void Run(float seconds)
 	{
 		for (float t = 0f; t < seconds; t += FrameTime)
+		{
+			if (((ICollection)_pendingLoads.GetValue(null)).Count > 0) _lastScreen = Screen();
 			Engine.Step(FrameTime);
+		}
 	}
 
 	// ------------------------------------------------------------------ scenes
@@ -107,6 +130,7 @@ public class Host
 			string line = "[scene " + scene + "] Game.scene=" + Game.scene + " Game.mode=" + Game.mode + " Game.matchMode=" + Game.matchMode
 				+ " match: " + (m == null || m.team1 == null ? "-" : m.team1.ad + " - " + m.team2.ad);
 			stadiumRequests.Add(line);
+			output("--- screen at " + Time.time.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + " s ---\n" + _lastScreen.TrimEnd('\n'));
 			output(line);
 		}
 	}
@@ -185,6 +209,10 @@ public class Host
 			{
 				f.SetValue(screen, Blank(f.Name));
 			}
+			else if (f.Name == "showSettings")
+			{
+				f.SetValue(screen, Array.IndexOf(_settingsScreens, screen.GetType()) >= 0);
+			}
 			else if (t == typeof(GameObject) && f.Name == "playerObj")
 			{
 				f.SetValue(screen, PlayerPlaceholder());
@@ -197,7 +225,7 @@ public class Host
 		return typeof(BitControl).IsAssignableFrom(t) || t == typeof(GridController);
 	}
 
-	/// <summary>The panel of the screen that holds the field, made when first needed, or the screen itself.</summary>
+	/// <summary>The panel of the screen that holds the field or control, made when first needed, or the screen itself.</summary>
 	static BitControl Panel(BitControl window, string field)
 	{
 		string panel;
@@ -263,13 +291,13 @@ public class Host
 
 	/// <summary>
 	/// Stands in for the layout a scene holds: a control looked up by a name that isn't there is
-	/// made on the spot under the control searched, of the type asked (a group where any control
-	/// will do), except the row fields that grids keep as data.
+	/// made on the spot under the control searched (or its panel there), of the type asked (a group
+	/// where any control will do), except the row fields that grids keep as data and the absent ones.
 	/// </summary>
 	BitControl Layout(BitControl searched, string name, Type type)
 	{
-		if (Array.IndexOf(_rowData, name) >= 0) return null;
-		return Add(searched, name, type == typeof(BitControl) ? typeof(BitGroup) : type);
+		if (Array.IndexOf(_rowData, name) >= 0 || Array.IndexOf(_absent, searched.name + "/" + name) >= 0) return null;
+		return Add(Panel(searched, name), name, type == typeof(BitControl) ? typeof(BitGroup) : type);
 	}
 
 	// ------------------------------------------------------------------ input

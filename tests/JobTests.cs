@@ -42,6 +42,7 @@ public class JobTests
 
 		Kit.Click(host, "Dialog/btn close", "Menu/btn_settings");
 		Assert.Contains("Menu_Ayarlar/set2_value: HIGH", host.Screen());
+		Assert.DoesNotContain("btn_settings", host.Screen());
 	}
 
 	[Fact]
@@ -77,7 +78,9 @@ public class JobTests
 	public void Job05_NewLeague_PickClubAndSeason_FixtureAndSquadSaved()
 	{
 		Host host = Kit.ToMenu();
-		Kit.Click(host, "Menu_Ana/btn_new", "Menu_YeniOrg/SL", "NavBar/btn_next");
+		Kit.Click(host, "Menu_Ana/btn_new");
+		Assert.Equal("Menu_YeniOrg/orgs 1/SL", Assert.Single(Kit.Lines(host, "Menu_YeniOrg/")));
+		Kit.Click(host, "Menu_YeniOrg/SL", "NavBar/btn_next");
 		Assert.Contains("NavBar/title/title_text: Select Your Club", host.Screen());
 		Kit.Click(host, "Menu_TakimSec/btn_n");
 		Assert.Equal(2, Kit.Lines(host, "Menu_TakimSec/grid/_rowsGroup/_rowTemplate(Clone)").FindAll(l => l.Contains("/ad: ")).Count);
@@ -213,6 +216,9 @@ public class JobTests
 		Assert.Contains("Menu_Gruplar/title week/text: Week 1", host.Screen());
 		Kit.Click(host, "Menu_Gruplar/btn next week");
 		Assert.Contains("Menu_Gruplar/title week/text: Week 2", host.Screen());
+		Kit.Click(host, "Menu_Gruplar/btn all groups");
+		Assert.Equal(8, Kit.Lines(host, "/_columnText: Group ").Count);
+		Assert.Empty(Kit.Lines(host, "grid_standing/"));
 
 		while (!(League.phase == Phase.final && League.GetGroups(Phase.final)[0].isCompleted))
 		{
@@ -232,7 +238,9 @@ public class JobTests
 	public void Job11_NewCup_PlayOffsDrawnAndSaved_ThenTheCupsTournamentEntry()
 	{
 		Host host = Kit.ToMenu();
-		Kit.Click(host, "Menu/pnl_buttons/btn1", "Menu_Ana/btn_new", "Menu_YeniOrg/CA16", "Menu_KupaBaslat/btn_n", "Menu_KupaBaslat/btn_b",
+		Kit.Click(host, "Menu/pnl_buttons/btn1", "Menu_Ana/btn_new");
+		Assert.Equal("Menu_YeniOrg/orgs 2/CA16", Assert.Single(Kit.Lines(host, "Menu_YeniOrg/")));
+		Kit.Click(host, "Menu_YeniOrg/CA16", "Menu_KupaBaslat/btn_n", "Menu_KupaBaslat/btn_b",
 			"Menu_KupaBaslat/_rowTemplate(Clone)#2", "NavBar/btn_next");
 		GameData saved = DataFile.LoadClass<GameData>("game_5");
 		Assert.Equal(Phase.playoff1, saved.phase);
