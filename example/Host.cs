@@ -83,9 +83,6 @@ public class Host
 	/// <summary>Receives each line the host prints of its own (scene requests, each after the screen that asked).</summary>
 	public Action<string> output = Console.WriteLine;
 
-	/// <summary>The scene loads the engine stand-in holds for the next frame, which clears the screen before the builder sees them.</summary>
-	static readonly FieldInfo _pendingLoads = typeof(SceneManager).GetField("_pending", BindingFlags.NonPublic | BindingFlags.Static);
-
 	/// <summary>The visible screen as it was when a scene load was asked for.</summary>
 	string _lastScreen = string.Empty;
 
@@ -108,7 +105,8 @@ public class Host
 	{
 		for (float t = 0f; t < seconds; t += FrameTime)
 		{
-			if (((ICollection)_pendingLoads.GetValue(null)).Count > 0) _lastScreen = Screen();
+			// A scene load waits for the next frame, which clears the screen before the builder sees it.
+			if (SceneManager.pending.Count > 0) _lastScreen = Screen();
 			Engine.Step(FrameTime);
 		}
 	}

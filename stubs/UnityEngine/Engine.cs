@@ -256,19 +256,19 @@ namespace UnityEngine.SceneManagement
 	{
 		public static Action<string> builder;
 		public static List<string> loaded = new List<string>();
-		static List<KeyValuePair<string, LoadSceneMode>> _pending = new List<KeyValuePair<string, LoadSceneMode>>();
+		public static readonly List<KeyValuePair<string, LoadSceneMode>> pending = new List<KeyValuePair<string, LoadSceneMode>>();
 
 		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
 		{
-			_pending.Add(new KeyValuePair<string, LoadSceneMode>(sceneName, mode));
+			pending.Add(new KeyValuePair<string, LoadSceneMode>(sceneName, mode));
 		}
 
 		internal static void LoadPending()
 		{
-			while (_pending.Count > 0)
+			while (pending.Count > 0)
 			{
-				KeyValuePair<string, LoadSceneMode> load = _pending[0];
-				_pending.RemoveAt(0);
+				KeyValuePair<string, LoadSceneMode> load = pending[0];
+				pending.RemoveAt(0);
 				if (load.Value == LoadSceneMode.Single)
 				{
 					Engine.Clear();
