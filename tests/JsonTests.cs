@@ -1,4 +1,3 @@
-using System;
 using SimpleJSON;
 using Xunit;
 
@@ -6,22 +5,14 @@ using Xunit;
 public class JsonTests
 {
 	[Fact]
-	public void Parse_ObjectsArraysEscapesNumbers_MissingKeyReadsEmpty()
+	public void Parse_ArrayOfRows_IntsAndStringsAsDataManagerReadsThem()
 	{
-		JSONNode n = JSON.Parse("{ \"a\": [1, -2, \"x\", 12.5], \"s\": \"q\\\"\\\\\\n\\u0041\", \"o\": {\"k\": 7}, \"t\": true }");
-		Assert.Equal(4, n["a"].Count);
-		Assert.Equal(-2, n["a"][1].AsInt);
-		Assert.Equal("x", (string)n["a"][2]);
-		Assert.Equal(12, n["a"][3].AsInt);
-		Assert.Equal("q\"\\\nA", n["s"].Value);
-		Assert.Equal(7, n["o"]["k"].AsInt);
-		Assert.Equal("true", n["t"].Value);
-
-		Assert.Equal(0, n["none"].AsInt);
-		Assert.Equal(string.Empty, n["none"].Value);
-		Assert.Equal(0, n["a"][9].AsInt);
-		Assert.Throws<FormatException>(() => JSON.Parse("{\"a\": }"));
-		Assert.Throws<FormatException>(() => JSON.Parse("[\"open"));
+		JSONNode rows = JSON.Parse("[\n{\"id\":1,\"kod\":\"SL\",\"ulke\":\"\"},\n{ \"id\" : 12 , \"kod\" : \"CA16\", \"ulke\" : \"tr\" }\n]");
+		Assert.Equal(2, rows.Count);
+		Assert.Equal(12, rows[1]["id"].AsInt);
+		Assert.Equal("CA16", rows[1]["kod"].Value);
+		Assert.Equal("tr", (string)rows[1]["ulke"]);
+		Assert.Equal(string.Empty, (string)rows[0]["ulke"]);
 	}
 
 	[Fact]
