@@ -247,7 +247,7 @@ public class Host
 	/// A blank player model with the parts the player code looks up: an Animator with the bone
 	/// transforms, and a "body" renderer with the head, skin, hand, number and uniform materials.
 	/// </summary>
-	static GameObject PlayerPlaceholder()
+	public static GameObject PlayerPlaceholder()
 	{
 		GameObject player = new GameObject("player");
 		player.AddComponent<Animator>();

@@ -1,10 +1,13 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
 /// <summary>One test a job of shared/JOBS.md, from the start through the host's scenes and clicks.</summary>
-public class JobTests
+public class JobTests : IDisposable
 {
+	public void Dispose() { Kit.RemoveSaves(); }
+
 	[Fact]
 	public void Job01_Start_NoAccountShowsSignInPanel_RetryErrs_OfflineOpensMenu()
 	{
@@ -169,11 +172,23 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job09_AfterAMatch_WeekResultsThenLeague_AtSeasonEndChampionAndCupEntries()
+	public void Job09_AfterAMatch_WeekScoresStatsAndXPSaved_ResultsThenLeague_AtSeasonEndChampionAndCupEntries()
 	{
 		Host host = Kit.ToMenu();
 		Kit.NewLeague(1);
 		DataMatch m = Kit.PlayWeek();
+		GameData saved = DataFile.LoadClass<GameData>("game_1");
+		Assert.Equal(Kit.MatchXp, saved.score);
+		Assert.Equal(6, Array.FindAll(saved.matches, x => x.durum == 1).Length);
+		Assert.Contains(saved.matches, x => x.t1_id == m.t1_id && x.t2_id == m.t2_id && x.Score() == (m.t1_id == User.team.id ? "5 - 0" : "0 - 5"));
+		DataPlayerStats keeper = Array.Find(saved.playerStats, p => p.id == saved.squad.gk);
+		Assert.Equal(new[] { 1, 5 }, new[] { keeper.mac, keeper.kurtaris });
+		foreach (int id in saved.squad.shooters)
+		{
+			DataPlayerStats shooter = Array.Find(saved.playerStats, p => p.id == id);
+			Assert.Equal(new[] { 1, 1, 1 }, new[] { shooter.mac, shooter.sut, shooter.gol });
+		}
+
 		Kit.BackToMenu(host, MatchMode.league);
 		Assert.Contains("Menu/lbl_title: WEEK 1 RESULTS", host.Screen());
 		string mine = Kit.Lines(host, "Menu_HaftaSonuc/").Find(l => l.EndsWith(" *"));
@@ -205,6 +220,11 @@ public class JobTests
 
 		Kit.Click(host, "NavBar/btn_next");
 		Assert.Equal(8, League.groups.Count);
+		foreach (GroupManager group in League.groups)
+		{
+			Assert.Equal(new[] { 1, 2, 3, 4 }, new SortedSet<int>(group.teams.ConvertAll(t => t.torba)));
+			Assert.Equal(4, new HashSet<string>(group.teams.ConvertAll(t => t.ulke)).Count);
+		}
 		for (int g = 0; g < 8; g++)
 			Assert.Equal(4, Kit.Lines(host, "/gridGroups" + g + "/").FindAll(l => l.Contains("/ad: ")).Count);
 
@@ -260,18 +280,12 @@ public class JobTests
 			"Menu_HizliMac/grid2/_rowTemplate(Clone)#5", "NavBar/btn_next");
 		Assert.StartsWith("[scene stadium] Game.scene=game1 Game.mode=none Game.matchMode=friendly match: Anvarak FC - ", host.stadiumRequests[0]);
 
-		// The match's end, as Menu_MacSonu.SaveGame leaves a friendly.
-		Game.match.durum = 1;
-		Game.match.skor1 = 2;
-		Game.match.skor2 = 1;
-		FMGameData.current.club_score = 7;
-		FMGameData.current.club_team_id = User.team.id;
-		FMGameData.current.club_match = Game.match;
-		FMGameData.Save();
+		Kit.EndMatch();
 		Kit.BackToMenu(host, MatchMode.friendly);
 		Kit.Click(host, "NavBar/btn_back");
 		Assert.Contains("rowTemplates1(Clone)/info: LAST MATCH  (Club)", host.Screen());
-		Assert.Contains("rowTemplates1(Clone)/skor: 2 - 1", host.Screen());
+		Assert.Contains("rowTemplates1(Clone)/skor: 5 - 0", host.Screen());
+		Assert.Contains("rowTemplates1(Clone)/puan: XP " + Kit.MatchXp, host.Screen());
 		Assert.Contains("rowTemplates1(Clone)/t1_ad: ANVARAK FC *", host.Screen());
 	}
 
@@ -282,15 +296,8 @@ public class JobTests
 		Kit.Click(host, "Menu/pnl_buttons/btn3", "Menu_Ana/btn_new");
 		Assert.StartsWith("[scene stadium] Game.scene=game2 Game.mode=shootout Game.matchMode=hs", host.stadiumRequests[0]);
 
-		Level.Initialize();
-		Level.Create(42, 16, 20, 14, false, false);
-		Level.Create(42, 17, 15, 16, false, false);
-		Level.NextLevel();
-		Level.NextLevel();
-		Level.current.score = 23;
-		GameObject o = new GameObject("end");
-		o.SetActive(false);
-		o.AddComponent<Menu_EndGame>().SaveScore();
+		HSGameData.current = new HSGameData { level = 2, score = 23 };
+		HSGameData.Save();
 		Kit.BackToMenu(host, MatchMode.hs);
 		Assert.Contains("rowTemplates2(Clone)/level: Level : 2", host.Screen());
 		Assert.Contains("rowTemplates2(Clone)/score: Score : 23 P", host.Screen());

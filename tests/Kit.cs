@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -9,10 +10,44 @@ using Xunit;
 
 /// <summary>
 /// Test helpers: a host on a saves folder of its own, clicks that must land, and season state made by
-/// the game's own code (League, GroupManager, GameData), as the stadium leaves it after a match.
+/// the game's own code (League, GroupManager, GameData), with each match ended as the stadium ends it.
 /// </summary>
 static class Kit
 {
+	/// <summary>The XP the match's end screen shows for each match the tests end.</summary>
+	public const int MatchXp = 7;
+
+	static readonly List<string> _saves = new List<string>();
+
+	/// <summary>A new saves folder, made and set as the game's; RemoveSaves removes it.</summary>
+	public static string NewSaves()
+	{
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "shootout-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Application.persistentDataPath);
+		_saves.Add(Application.persistentDataPath);
+		return Application.persistentDataPath;
+	}
+
+	/// <summary>Removes the saves folders made since the last call, as each test ends.</summary>
+	public static void RemoveSaves()
+	{
+		_saves.ForEach(s => Directory.Delete(s, true));
+		_saves.Clear();
+	}
+
+	/// <summary>A script on an inactive object of its own, so that no engine message runs it.</summary>
+	public static T Script<T>() where T : Component
+	{
+		GameObject o = new GameObject(typeof(T).Name);
+		o.SetActive(false);
+		return o.AddComponent<T>();
+	}
+
+	static void Call(object script, string method)
+	{
+		script.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(script, null);
+	}
+
 	public static Host NewHost(string saves = null)
 	{
 		// A new start is a new process for the game: the store it met before is gone.
@@ -21,7 +56,7 @@ static class Kit
 		Game.matchMode = MatchMode.none;
 		Game.mode = GameMode.none;
 		Game.match = null;
-		Host host = new Host(saves ?? Path.Combine(Path.GetTempPath(), "shootout-tests", Guid.NewGuid().ToString("N")));
+		Host host = new Host(saves ?? NewSaves());
 		host.output = line => { };
 		return host;
 	}
@@ -85,24 +120,37 @@ static class Kit
 	}
 
 	/// <summary>
-	/// Plays the next week of the current phase as the match's end does (Menu_MacSonu.SaveGame): the
-	/// other matches by strength, the user's as given, then the week moves on and the game is saved.
+	/// Plays the user's next match of the current phase: the week's screen sets it up (Menu_HaftaMaclar
+	/// for a league, Menu_Turnuva for a cup), then the match ends as the stadium ends it (EndMatch).
 	/// </summary>
 	public static DataMatch PlayWeek(bool userWins = true)
 	{
 		Phase phase = League.phase;
 		int week = League.GetNextWeek(phase);
-		bool cups = League.IsOrg("CL") || League.IsOrg("EL");
-		League.PlayGroupsWeekMatches(phase, week, cups, phase == Phase.none || phase == Phase.groups || cups);
-		DataMatch m = League.GetGroup(phase, User.team).GetMatch(week, User.team.id);
-		bool home = m.t1_id == User.team.id;
-		m.skor1 = home == userWins ? 3 : 0;
-		m.skor2 = home == userWins ? 0 : 3;
-		League.IncGroupsWeek(phase);
-		Game.gameCount++;
-		GameData.Save();
-		Game.match = m;
-		return m;
+		Call(phase == Phase.none ? (object)Script<Menu_HaftaMaclar>() : Script<Menu_Turnuva>(), "StartMatch");
+		EndMatch(userWins);
+		Assert.Equal(week, League.GetGroup(phase, User.team).GetWeek()); // the week moved on, else the callers' loops never end
+		return Game.match;
+	}
+
+	/// <summary>
+	/// Ends Game.match as the stadium does: the teams made by Menu_Oyun, the user's five shooters all
+	/// scoring and the keeper saving all five when the user wins, none of it when not, then
+	/// Menu_MacSonu.SaveGame with MatchXp.
+	/// </summary>
+	public static void EndMatch(bool userWins = true)
+	{
+		Menu_Oyun stadium = Script<Menu_Oyun>();
+		stadium.playerObj = Host.PlayerPlaceholder();
+		Call(stadium, "CreateTeams");
+		int goals = userWins ? 5 : 0;
+		Game.myTeam.players.ForEach(p => { p.shot = 1; p.score = goals / 5; });
+		Game.myTeam.gkPlayer.saved = goals;
+		Game.myTeam.score = goals;
+		Game.rivalTeam.score = 5 - goals;
+		Menu_MacSonu end = Script<Menu_MacSonu>();
+		typeof(Menu_MacSonu).GetField("_score", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(end, MatchXp);
+		Call(end, "SaveGame");
 	}
 
 	/// <summary>Plays the rest of the season and makes the club that finished at the place the user's.</summary>

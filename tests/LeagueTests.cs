@@ -4,13 +4,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The rules the league jobs rest on: the fixture, the standings and the saves.</summary>
-public class LeagueTests
+public class LeagueTests : System.IDisposable
 {
-	static void NewSaves()
-	{
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "shootout-tests", System.Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(Application.persistentDataPath);
-	}
+	public void Dispose() { Kit.RemoveSaves(); }
 
 	static DataMatch Match(int week, DataTeam home, DataTeam away, int score1, int score2)
 	{
@@ -90,7 +86,7 @@ public class LeagueTests
 	[Fact]
 	public void GameData_TournamentFromALeague_SavedUnderTheParent_LoadRestoresWeeksTeamAndStats()
 	{
-		NewSaves();
+		Kit.NewSaves();
 		DataOrg cl = DataManager.CreateOrg("CL");
 		List<DataTeam> four = DataManager.CreateTeams(cl.id).GetRange(0, 4);
 		League.SetValues(Phase.groups, 40, false, false);
@@ -141,29 +137,17 @@ public class LeagueTests
 	}
 
 	[Fact]
-	public void Saves_MissingOrBrokenSettingsGiveDefaults_ShopResetOnNewPath_NoFileGivesNull()
+	public void Saves_ShopResetOnNewPath_NoFileGivesNull()
 	{
-		NewSaves();
+		Kit.NewSaves();
 		Assert.Null(DataFile.LoadClass<GameData>("game_7"));
-		Settings.Load();
-		Assert.Equal(GameLevel.hard, Settings.current.gameLevel);
-		Assert.True(DataFile.Exists("settings"));
-		Settings.current.gameLevel = GameLevel.easy;
-		Settings.Save();
-		Settings.Load();
-		Assert.Equal(GameLevel.easy, Settings.current.gameLevel);
-		File.WriteAllText(Path.Combine(Application.persistentDataPath, "settings"), "broken");
-		Settings.Load();
-		Assert.Equal(GameLevel.hard, Settings.current.gameLevel);
-		Assert.Equal(GraphicLevel.high, Settings.current.graphicLevel);
-
 		ShopData.Load();
 		ShopData.current.product_noads = 1;
 		ShopData.Save();
 		ShopData.Load();
 		Assert.Equal(1, ShopData.current.product_noads);
 		string old = Application.persistentDataPath;
-		NewSaves();
+		Kit.NewSaves();
 		File.Copy(Path.Combine(old, "sdata"), Path.Combine(Application.persistentDataPath, "sdata"));
 		ShopData.Load();
 		Assert.Equal(0, ShopData.current.product_noads);

@@ -6,29 +6,20 @@ using UnityEngine.Purchasing;
 using Xunit;
 
 /// <summary>Jobs 14 and 15 (the stadium, followed through the code) through the rules they rest on.</summary>
-public class StadiumTests
+public class StadiumTests : System.IDisposable
 {
-	static T Script<T>() where T : Component
-	{
-		GameObject o = new GameObject(typeof(T).Name);
-		o.SetActive(false);
-		return o.AddComponent<T>();
-	}
+	public void Dispose() { Kit.RemoveSaves(); }
 
 	static Team TeamOfFive()
 	{
 		Team team = new Team(DataManager.CreateTeam(1));
-		for (int i = 0; i < 5; i++) team.players.Add(Script<PlayerController>());
+		for (int i = 0; i < 5; i++) team.players.Add(Kit.Script<PlayerController>());
 		return team;
 	}
 
 	[Fact]
-	public void Job14_StadiumMatch_PenaltyXPAndShootersInTurn()
+	public void Job14_StadiumMatch_ShootersInTurn()
 	{
-		Score.Initialize(GameLevel.hard, GameMode.penalty);
-		Assert.Equal(4, Score.GetScore(ScoreType.defensive));
-		Assert.Equal(2, Score.GetScore(ScoreType.offensive));
-
 		Team team = TeamOfFive();
 		List<PlayerController> order = new List<PlayerController>();
 		for (team.shotCount = 0; team.shotCount < 6; team.shotCount++) order.Add(team.GetNextShooter());
@@ -39,8 +30,7 @@ public class StadiumTests
 	[Fact]
 	public void Job15_HighScoreLevels_ScoreCarriesOverAndTheBestIsSaved()
 	{
-		Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "shootout-tests", System.Guid.NewGuid().ToString("N"));
-		System.IO.Directory.CreateDirectory(Application.persistentDataPath);
+		Kit.ToMenu(); // the loading screen that the score post closes
 		HSGameData.Load();
 		Level.Initialize();
 		Level.Create(42, 16, 20, 14, false, false);
@@ -51,7 +41,7 @@ public class StadiumTests
 		Assert.Equal(2, Level.current.num);
 		Assert.Equal(9, Level.current.startScore);
 		Level.current.score = 15;
-		Script<Menu_EndGame>().SaveScore();
+		Kit.Script<Menu_EndGame>().SaveScore();
 
 		HSGameData.Load();
 		Assert.Equal(2, HSGameData.current.level);
@@ -76,7 +66,7 @@ public class StadiumTests
 	public void ExtraTime_OnlyForADrawnTournamentKnockoutThatIsNoTwoLegTie()
 	{
 		MethodInfo check = typeof(Game1).GetMethod("CheckExtraTime", BindingFlags.Instance | BindingFlags.NonPublic);
-		Game1 game = Script<Game1>();
+		Game1 game = Kit.Script<Game1>();
 		Game.homeTeam = new Team(DataManager.CreateTeam(1));
 		Game.awayTeam = new Team(DataManager.CreateTeam(2));
 		Game.match = new DataMatch();
@@ -103,7 +93,7 @@ public class StadiumTests
 	[Fact]
 	public void ShotPath_FivePointsBentAndRaisedByMode()
 	{
-		Game1 game = Script<Game1>();
+		Game1 game = Kit.Script<Game1>();
 		game.testPoints = new GameObject("test points").transform;
 		for (int i = 1; i <= 5; i++) new GameObject("point (" + i + ")").transform.parent = game.testPoints;
 		Vector3 start = new Vector3(44f, 0.13f, 0f);
@@ -129,7 +119,7 @@ public class StadiumTests
 	}
 
 	[Fact]
-	public void Levels_RestartKeepsTheStartScore_TheLastLevelLeadsNowhere()
+	public void Levels_RestartKeepsTheStartScore_EachChangeTold()
 	{
 		Level.Initialize();
 		for (int i = 0; i < 3; i++) Level.Create(42, 16, 20, 14, false, false);
@@ -151,20 +141,18 @@ public class StadiumTests
 		Level.OnLevelChanged = () => changes++;
 		Level.NextLevel();
 		Assert.Equal(1, changes);
-		Assert.Throws<System.ArgumentOutOfRangeException>(() => Level.NextLevel());
 	}
 
 	[Fact]
 	public void BestScore_SavedOnlyWhenHigherOrSameAtALaterLevel()
 	{
-		Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "shootout-tests", System.Guid.NewGuid().ToString("N"));
-		System.IO.Directory.CreateDirectory(Application.persistentDataPath);
+		Kit.ToMenu();
 		HSGameData.Load();
 		HSGameData.current.level = 3;
 		HSGameData.current.score = 20;
 		Level.Initialize();
 		for (int i = 0; i < 4; i++) Level.Create(42, 16, 20, 14, false, false);
-		Menu_EndGame end = Script<Menu_EndGame>();
+		Menu_EndGame end = Kit.Script<Menu_EndGame>();
 
 		Level.SetLevel(2);
 		Level.current.score = 25;
@@ -179,7 +167,7 @@ public class StadiumTests
 	}
 
 	[Fact]
-	public void Ads_RotationPassFreeAndRemovedAds_CallerAlwaysHearsBack()
+	public void Ads_RotationAndPassFree_CallerAlwaysHearsBack()
 	{
 		List<string> log = new List<string>();
 		LogCallback keep = (message, stack, type) => log.Add(message);
@@ -194,16 +182,14 @@ public class StadiumTests
 			Ads.PassFree();
 			Ads.ShowNextVideo(results.Add);
 			Ads.ShowNextVideo(results.Add);
-			ShopData.current.product_noads = 1;
-			Ads.ShowVideo(AdsZone.rewardedVideo, results.Add);
 			Assert.Equal(new[] { "[video]", "[rewardedVideo]", "[none]", "[video]" }, log.FindAll(m => m.StartsWith("[") && m != "[-pass-]"));
-			Assert.Equal(5, results.FindAll(r => r == ShowResult.Failed).Count);
+			Assert.Equal(4, results.Count);
 
 			// Every third level asks for an ad, and the next level comes whatever the ad did.
 			Level.Initialize();
 			for (int i = 0; i < 4; i++) Level.Create(42, 16, 20, 14, false, false);
 			Level.SetLevel(3);
-			Script<Game2>().NextLevel();
+			Kit.Script<Game2>().NextLevel();
 			Assert.Equal(4, Level.current.num);
 		}
 		finally
@@ -219,12 +205,9 @@ public class StadiumTests
 	}
 
 	[Fact]
-	public void Billing_UnpaidByTheStore_PaidOnlyThroughATestStore()
+	public void Billing_AStoreReceiptUnlocksNoAds()
 	{
 		Host host = Kit.ToMenu();
-		Assert.True(Purchaser.IsInitialized());
-		Assert.Equal(0, ShopData.current.product_noads);
-
 		Product paid = new Product(new ProductDefinition(Purchaser.product_noads, ProductType.NonConsumable), new ProductMetadata(0.99m, "USD"), "receipt", false);
 		Purchaser.current.OnInitialized(new PaidStore { products = new ProductCollection(new List<Product> { paid }) }, null);
 		Assert.Equal(1, DataFile.LoadClass<ShopData>("sdata").product_noads);

@@ -1,9 +1,12 @@
+using System;
 using System.Collections.Generic;
 using Xunit;
 
-/// <summary>The rules the tournament jobs rest on: the draw, who goes on, and the knock-out ties.</summary>
-public class TournamentTests
+/// <summary>The rules the tournament jobs rest on: who goes on, and the knock-out ties.</summary>
+public class TournamentTests : IDisposable
 {
+	public void Dispose() { Kit.RemoveSaves(); }
+
 	/// <summary>A group stage of the competition made by the game's own code, one team a pot in each group.</summary>
 	static void GroupStage(string kod, int groupCount, int legs)
 	{
@@ -30,25 +33,9 @@ public class TournamentTests
 	}
 
 	[Fact]
-	public void Draw_EightGroupsOfFour_OneTeamAPot_CountriesApart()
-	{
-		Host host = Kit.ToMenu();
-		Menu_TurnuvaBaslat.current.StartTournament(0, DataManager.CreateOrg("SL"), DataManager.CreateOrg("CL"), 1, null);
-		host.Run(6f);
-		Kit.Click(host, "NavBar/btn_next");
-		Assert.Equal(8, League.GetGroups(Phase.groups).Count);
-		foreach (GroupManager group in League.groups)
-		{
-			Assert.Equal(new[] { 1, 2, 3, 4 }, new SortedSet<int>(group.teams.ConvertAll(t => t.torba)));
-			Assert.Equal(4, new HashSet<string>(group.teams.ConvertAll(t => t.ulke)).Count);
-		}
-		Assert.Equal(32, new HashSet<int>(League.GetAllGroupMatches().ConvertAll(m => m.t1_id)).Count);
-	}
-
-	[Fact]
 	public void GroupStage_WinnersMeetRunnersUp_ThenTiesWinnersOnly()
 	{
-		Host host = Kit.NewHost();
+		Host host = Kit.ToMenu();
 		GroupStage("CL", 8, 2);
 		PlayPhase(host, true);
 		Assert.Equal(Phase.roundOf16, League.phase);
@@ -76,7 +63,7 @@ public class TournamentTests
 	[Fact]
 	public void NationsCup_GroupsGoStraightToQuarterFinalsOfOneMatch()
 	{
-		Host host = Kit.NewHost();
+		Host host = Kit.ToMenu();
 		GroupStage("CA16", 4, 1);
 		PlayPhase(host, true);
 		Assert.Equal(Phase.quarterFinals, League.phase);
@@ -88,7 +75,7 @@ public class TournamentTests
 	[Fact]
 	public void Elimination_ThirdInTheGroupOrBeatenInThePlayOff_EndsTheRun()
 	{
-		Host host = Kit.NewHost();
+		Host host = Kit.ToMenu();
 		GroupStage("CL", 8, 2);
 		PlayPhase(host, false);
 		Assert.True(League.eliminated);
