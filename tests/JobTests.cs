@@ -236,6 +236,10 @@ public class JobTests : IDisposable
 		Assert.Contains("Menu_Gruplar/title week/text: Week 1", host.Screen());
 		Kit.Click(host, "Menu_Gruplar/btn next week");
 		Assert.Contains("Menu_Gruplar/title week/text: Week 2", host.Screen());
+		List<GroupManager> groups = League.GetGroups(Phase.groups);
+		int next = groups.IndexOf(League.GetGroup(Phase.groups, User.team)) + 1;
+		Kit.Click(host, next < 8 ? "Menu_Gruplar/btn next group" : "Menu_Gruplar/btn back group");
+		Assert.Contains("grid_standing/_rowsGroup/_rowTemplate(Clone)#1/ad: " + groups[next < 8 ? next : 6].stats[0].team.ad + "\n", host.Screen());
 		Kit.Click(host, "Menu_Gruplar/btn all groups");
 		Assert.Equal(8, Kit.Lines(host, "/_columnText: Group ").Count);
 		Assert.Empty(Kit.Lines(host, "grid_standing/"));
