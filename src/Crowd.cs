@@ -42,8 +42,9 @@ public class Crowd : MonoBehaviour {
 
 		p.y -= bounds.size.y / 2;
 
-		Vector3 dir = (transform.position - p).normalized;
+		Vector3 dir = transform.position - p;
 		dir.y = 0;
+		dir = dir.normalized;
 
 		float sz = 0;
 		while (b > sz) {
@@ -60,7 +61,7 @@ public class Crowd : MonoBehaviour {
 			}
 
 			sz += l;
-			if (b <= sz - 2){
+			if (l <= 0 || b <= sz - 2){
 				Destroy (o);
 				break;
 			}

@@ -184,6 +184,9 @@ public static class DataManager
         List<int> ls = new List<int>();
 
         // Team numbers are generated
+        // An odd count gets one number more, and whoever meets it rests that week
+        int restNum = teamCount;
+        teamCount += teamCount % 2;
         int matches = teamCount - 1;
         int matchesPerWeek = teamCount / 2;
 
@@ -196,6 +199,7 @@ public static class DataManager
             for (int i = 0; i < matchesPerWeek; i++) {
                 int homeIndex = i;
                 int awayIndex = teamCount - 1 - i;
+                if (ls[homeIndex] == restNum || ls[awayIndex] == restNum) continue;
 
                 Match match = new Match();
                 list.Add(match);

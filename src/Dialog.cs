@@ -72,9 +72,10 @@ public class Dialog : BaseGUIMenu
 
 	static void DoClose()
 	{
-		if (_current._callBack != null) _current._callBack();
+		NotifyEvent callBack = _current._callBack;
 		_current._callBack = null;
 		_current.Close();
+		if (callBack != null) callBack();
 	}
 	
 	public static void Hide()

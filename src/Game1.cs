@@ -171,11 +171,11 @@ public class Game1 : Game
 
 		// For Editor only
 		// input usage
-		if (Input.GetKey(KeyCode.A))
+		if (defencePlayers != null && Input.GetKey(KeyCode.A))
 		{
 			defencePlayers[0].inputDirection = PlayerController.current.vector.left;
 		}
-		else if (Input.GetKey(KeyCode.D))
+		else if (defencePlayers != null && Input.GetKey(KeyCode.D))
 		{
 			defencePlayers[0].inputDirection = PlayerController.current.vector.right;
 		}

@@ -374,10 +374,11 @@ public static class Geom
     public static float PointsAngle(Vector2 a, Vector2 b, Vector2 axis)
     {
         float pa = Vector2.Distance(axis, a);
+        float pb = Vector2.Distance(axis, b);
         float ab = Vector2.Distance(a, b);
 
-        float k1 = ((ab * ab) - (2.0f * pa * pa)) / -(2.0f * pa * pa);
-        return Mathf.Acos(k1) * 57.295776f;
+        float k1 = ((ab * ab) - (pa * pa) - (pb * pb)) / -(2.0f * pa * pb);
+        return Mathf.Acos(ClampValue(k1, -1.0f, 1.0f)) * 57.295776f;
     }
 
     public static float DirectionsAngle(Vector2 d1, Vector2 d2)
@@ -404,6 +405,9 @@ public static class Geom
         int t1 = CCW(l1.start, l1.stop, l2.start) * CCW(l1.start, l1.stop, l2.stop);
         int t2 = CCW(l2.start, l2.stop, l1.start) * CCW(l2.start, l2.stop, l1.stop);
         if (t1 > 0 || t2 > 0) return false;
+        if (t1 == 0 && t2 == 0) // on one line: only where their extents overlap
+            return Mathf.Max(l1.start.x, l1.stop.x) >= Mathf.Min(l2.start.x, l2.stop.x) && Mathf.Max(l2.start.x, l2.stop.x) >= Mathf.Min(l1.start.x, l1.stop.x)
+                && Mathf.Max(l1.start.y, l1.stop.y) >= Mathf.Min(l2.start.y, l2.stop.y) && Mathf.Max(l2.start.y, l2.stop.y) >= Mathf.Min(l1.start.y, l1.stop.y);
         return true;
     }
 
@@ -521,7 +525,7 @@ public static class Geom
         Vector3 segCenter = (segStart + segStop) / 2.0f;
         float segMag = Vector3.Distance(segStart, segStop) / 2.0f;
 
-        return segMag >= Vector2.Distance(segCenter, closestPt);
+        return segMag >= Vector3.Distance(segCenter, closestPt);
     }
 
     /// <summary>
@@ -648,7 +652,7 @@ public static class Geom
     public static bool RayCastSphere(Vector3 rayStart, Vector3 rayVector, Vector3 sphereCenter, float sphereRadius)
     {
         //Do math
-        float numerator = Geom.PointProject(sphereCenter, rayStart, rayVector);
+        float numerator = Geom.PointProject(sphereCenter, rayStart, rayVector) / rayVector.sqrMagnitude;
         if (numerator <= 0)
         {
             //Point is either sphereCenter or beyond the start of the ray
@@ -1148,7 +1152,7 @@ public static class Geom
     /// <returns></returns>
     public static float MakeRandomFloat(float minValue, float maxValue, float scale, System.Random random = null)
     {
-        if (random == null) random = new System.Random();
+        if (random == null) random = _random;
 
         var rv1 = (int)(minValue * scale);
         var rv2 = (int)(maxValue * scale);

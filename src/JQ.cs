@@ -110,7 +110,7 @@ public class JQ : MonoBehaviour
 		_removeList = new List<JQObject>();
 	}
 
-	private void OnGUI()
+	private void Update()
 	{
 		if(_objects == null) return;
 		
@@ -248,7 +248,7 @@ public class JQ : MonoBehaviour
 		action.isActive = roundCount > 0;
 		action.operation = "rotate";
 		action.control = control;
-		action.endValue = roundCount * 360;
+		action.endValue = control.RotationAngle + roundCount * 360;
 		action.speed = speed;
 		action.callBack = callBack;
 		

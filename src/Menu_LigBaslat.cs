@@ -30,7 +30,7 @@ public class Menu_LigBaslat : BaseGUIMenu
         NavBar.Show(this, NavButton.back, "back", "next");
         NavBar.SetTitle(Menu_YeniOrg.current.mOrg.ad, Menu_YeniOrg.current.mOrg.flag);
 
-        int week_count = (Menu_YeniOrg.current.mOrg.takim_say * 2) - 2;
+        int week_count = ((Menu_YeniOrg.current.mOrg.takim_say + Menu_YeniOrg.current.mOrg.takim_say % 2) * 2) - 2;
         btn_fs.FindControl("week").Text = "Week Count : " + week_count;
         btn_hs.FindControl("week").Text = "Week Count : " + (week_count / 2);
     }

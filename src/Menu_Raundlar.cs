@@ -169,10 +169,10 @@ public class Menu_Raundlar : BaseGUIMenu
 	void LoadMatches(Phase phase)
 	{
 		finalMatch.Visible = phase == Phase.final;
-		// The match grids show for every phase before champion; the final panel shows only for the
+		// The match grids show for every phase before the final; the final panel shows only for the
 		// final.
-		matches1.control.Visible = phase < Phase.champion;
-		matches2.control.Visible = phase < Phase.champion;
+		matches1.control.Visible = phase < Phase.final;
+		matches2.control.Visible = phase < Phase.final;
 
 		List<DataMatch> matches = League.GetGroupMatches(phase);
 		if (phase == Phase.final)

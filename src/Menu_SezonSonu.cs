@@ -168,7 +168,7 @@ public class Menu_SezonSonu : BaseGUIMenu
 	void Update()
 	{
 		// Pressing A replays the whole screen setup and animation.
-		if (Input.GetKeyUp(KeyCode.A))
+		if (control.Visible && Input.GetKeyUp(KeyCode.A))
 		{
 			OnShow();
 		}

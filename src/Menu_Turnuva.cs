@@ -253,6 +253,7 @@ public class Menu_Turnuva : BaseGUIMenu
 	{
 		GroupManager group = League.GetGroup(League.phase, User.team);
 		int num = group.GetTeamStats(User.team.id).num;
+		List<GroupManager> groups = League.GetGroups(group.phase);
 		
 		if (group.isCompleted)
 		{
@@ -271,7 +272,7 @@ public class Menu_Turnuva : BaseGUIMenu
 					Menu_Raundlar.current.ShowOrgPanel();
 				}
 			}
-			else if (group.phase == Phase.groups && num < 3 || num < 2)
+			else if (group.phase == Phase.groups && (num < 3 || num == 3 && groups.Count == 6 && groups.IndexOf(group) < 4) || num < 2)
 			{
 				if (League.IsOrg("CA16") && group.phase == Phase.groups)
 				{

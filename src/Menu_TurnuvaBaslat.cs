@@ -328,11 +328,13 @@ public class Menu_TurnuvaBaslat : BaseGUIMenu
 				tList.Add(t);
 			}
 		}
+		// With no team of another country left in the pot, any team goes
+		bool anyOther = tList.Exists(o => localList.Find(x => x.ulke == (o as DataTeam).ulke) == null);
 		
 		while (true)
 		{
 			DataTeam t = Geom.SelectRandomObject(tList) as DataTeam;
-			if (tList.Count < 3 || localList.Find(x => x.ulke == t.ulke) == null)
+			if (tList.Count < 3 || !anyOther || localList.Find(x => x.ulke == t.ulke) == null)
 			{
 				return t;
 			}

@@ -18,7 +18,7 @@ public class Serializer
 	
 	public static void Save<T>(string filename, T data) where T: class
 	{
-        using (System.IO.Stream stream = System.IO.File.OpenWrite(filename))
+        using (System.IO.Stream stream = System.IO.File.Create(filename))
         {
 			BinaryFormatter formatter = new BinaryFormatter();
 			formatter.Serialize(stream, data);

@@ -84,7 +84,7 @@ public static class Trans {
     }
 
     public static void pitch ( Transform transform , float value , bool append = false ) {
-        Vector3 localEuler = transform.localEulerAngles;
+        Vector3 localEuler = transform.eulerAngles;
         if ( append ) {
             localEuler.x += value;
         }
@@ -182,11 +182,10 @@ public static class Trans {
     }
 
     public static Transform GetChild ( Transform pranet , int index ) {
-        Transform[] transforms = pranet.GetComponentsInChildren<Transform> ();
-        if ( transforms == null || index >= transforms.Length ) {
+        if ( index >= pranet.childCount ) {
             return null;
         }
-        return transforms[ index ];
+        return pranet.GetChild ( index );
     }
 
     public static Transform GetChild ( GameObject pranet , int index ) {

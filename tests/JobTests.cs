@@ -20,6 +20,11 @@ public class JobTests : IDisposable
 
 		Kit.Click(host, "Dialog/btn close", "Menu_Login/btn_2");
 		Assert.Contains("Menu_Ana/btn_new/text: NEW LEAGUE", host.Screen());
+
+		// A message shown from the close callback stays open.
+		Dialog.Show("first", () => Dialog.Show("second"));
+		Kit.Click(host, "Dialog/btn close");
+		Assert.Contains("Dialog/panel/msg: second", host.Screen());
 	}
 
 	[Fact]
@@ -243,11 +248,15 @@ public class JobTests : IDisposable
 		Kit.Click(host, "Menu_Gruplar/btn all groups");
 		Assert.Equal(8, Kit.Lines(host, "/_columnText: Group ").Count);
 		Assert.Empty(Kit.Lines(host, "grid_standing/"));
+		Kit.Click(host, "Menu_Gruplar/grid_groups4", "Menu_Gruplar/btn next group");
+		Assert.Contains("grid_standing/_rowsGroup/_rowTemplate(Clone)#1/ad: " + groups[5].stats[0].team.ad + "\n", host.Screen());
 
 		while (!(League.phase == Phase.final && League.GetGroups(Phase.final)[0].isCompleted))
 		{
 			Kit.PlayWeek();
 			Kit.BackToMenu(host, MatchMode.tournament);
+			if (League.phase == Phase.final && !League.GetGroups(Phase.final)[0].isCompleted)
+				Assert.Empty(Kit.Lines(host, "Menu_Raundlar/matches"));
 			if (League.phase == Phase.roundOf16 && League.GetWeek(Phase.roundOf16) == 0)
 			{
 				Kit.Click(host, "NavBar/btn_next");

@@ -38,6 +38,16 @@ public class LeagueTests : System.IDisposable
 			}
 		}
 		Assert.Equal(12 * 11 / 2, DataManager.CreateFixture(teams, 1).Count);
+
+		// An odd count: each pair once, and each week all but one team play.
+		List<DataMatch> odd = DataManager.CreateFixture(teams.GetRange(0, 5), 1);
+		Assert.Equal(10, new HashSet<int>(odd.ConvertAll(m => System.Math.Min(m.t1_id, m.t2_id) * 1000 + System.Math.Max(m.t1_id, m.t2_id))).Count);
+		for (int week = 1; week <= 5; week++)
+		{
+			List<int> playing = new List<int>();
+			foreach (DataMatch m in odd.FindAll(x => x.hafta == week)) playing.AddRange(new[] { m.t1_id, m.t2_id });
+			Assert.Equal(4, new HashSet<int>(playing).Count);
+		}
 	}
 
 	[Fact]

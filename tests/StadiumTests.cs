@@ -119,6 +119,13 @@ public class StadiumTests : System.IDisposable
 	}
 
 	[Fact]
+	public void DirectionsAngle_DirectionsOfUnequalLength()
+	{
+		Assert.Equal(90f, Geom.DirectionsAngle(new Vector2(1f, 0f), new Vector2(0f, 2f)), 3);
+		Assert.Equal(0f, Geom.DirectionsAngle(new Vector2(3f, 0f), new Vector2(1f, 0f)), 3);
+	}
+
+	[Fact]
 	public void Levels_RestartKeepsTheStartScore_EachChangeTold()
 	{
 		Level.Initialize();

@@ -73,7 +73,7 @@ public class TournamentTests : IDisposable
 	}
 
 	[Fact]
-	public void Elimination_ThirdInTheGroupOrBeatenInThePlayOff_EndsTheRun()
+	public void Elimination_ThirdInTheGroupOrBeatenInThePlayOff_EndsTheRun_ButAThirdOfSixGroupsThatGoesOnDoesNot()
 	{
 		Host host = Kit.ToMenu();
 		GroupStage("CL", 8, 2);
@@ -87,5 +87,16 @@ public class TournamentTests : IDisposable
 		PlayPhase(host, false);
 		Assert.True(League.eliminated);
 		Assert.Equal(Phase.playoff1, League.phase);
+
+		// With six groups, the thirds of the first four go on.
+		GroupStage("CL", 6, 2);
+		GroupManager first = League.GetGroup(Phase.groups, User.team);
+		while (!first.isCompleted) Kit.PlayWeek();
+		first.UpdateStats();
+		User.SetupTeam(first.stats[2].team);
+		GameData.Save();
+		Kit.BackToMenu(host, MatchMode.tournament);
+		Assert.False(League.eliminated);
+		Assert.Contains(League.GetGroups(Phase.roundOf16), tie => tie.teams.Exists(t => t.id == User.team.id));
 	}
 }

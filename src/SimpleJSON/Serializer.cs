@@ -430,9 +430,9 @@ namespace SimpleJSON
 				{
 					text2,
 					"\"",
-					current.Key,
+					JSONNode.Escape(current.Key.ToString()),
 					"\":\"",
-					current.Value,
+					JSONNode.Escape(Convert.ToString(current.Value)),
 					"\","
 				});
 			}

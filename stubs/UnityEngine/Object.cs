@@ -269,6 +269,8 @@ namespace UnityEngine
 		}
 
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
+		public int childCount { get { return children.Count; } }
+		public Transform GetChild(int index) { return children[index]; }
 
 		/// <summary>A direct child of that name; a path "a/b" walks down one name a level.</summary>
 		public Transform Find(string n)
