@@ -90,11 +90,7 @@ public class TournamentTests : IDisposable
 
 		// With six groups, the thirds of the first four go on.
 		GroupStage("CL", 6, 2);
-		GroupManager first = League.GetGroup(Phase.groups, User.team);
-		while (!first.isCompleted) Kit.PlayWeek();
-		first.UpdateStats();
-		User.SetupTeam(first.stats[2].team);
-		GameData.Save();
+		Kit.FinishSeason(3);
 		Kit.BackToMenu(host, MatchMode.tournament);
 		Assert.False(League.eliminated);
 		Assert.Contains(League.GetGroups(Phase.roundOf16), tie => tie.teams.Exists(t => t.id == User.team.id));
