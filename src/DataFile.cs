@@ -18,7 +18,7 @@ public static class DataFile
 		return Path.Combine(persistentDataPath, key);
 	}
 
-	public static JSONNode LoadResJSon(string path)
+	public static JSONNode LoadResJson(string path)
 	{
 		TextAsset asset = Resources.Load(path) as TextAsset;
 		return asset == null ? null : JSON.Parse(asset.text);

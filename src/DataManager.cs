@@ -9,7 +9,7 @@ public static class DataManager
     // Methods
     static public DataOrg CreateOrg(int org_id)
     {
-        JSONNode orgs = DataFile.LoadResJSon("datas/organizations");
+        JSONNode orgs = DataFile.LoadResJson("datas/organizations");
         for (int i = 0; i < orgs.Count; i++) {            
             if ((int)orgs[i]["id"].AsInt == org_id) {
                 return new DataOrg(orgs[i]);
@@ -19,7 +19,7 @@ public static class DataManager
     }
     static public DataOrg CreateOrg(string code)
     {
-        JSONNode orgs = DataFile.LoadResJSon("datas/organizations");
+        JSONNode orgs = DataFile.LoadResJson("datas/organizations");
         for (int i = 0; i < orgs.Count; i++) {            
             if ((string)orgs[i]["kod"].Value == code) {
                 return new DataOrg(orgs[i]);
@@ -30,7 +30,7 @@ public static class DataManager
     static public List<DataOrg> CreateOrgs(TeamType team_type)
     {
         List<DataOrg> orgs = new List<DataOrg>();
-        JSONNode jsonOrgs = DataFile.LoadResJSon("datas/organizations");
+        JSONNode jsonOrgs = DataFile.LoadResJson("datas/organizations");
         for (int i = 0; i < jsonOrgs.Count; i++) {
             if ((int)jsonOrgs[i]["takim_tur"].AsInt == (int)team_type || team_type == TeamType.all) {
                 orgs.Add(new DataOrg(jsonOrgs[i]));
@@ -40,7 +40,7 @@ public static class DataManager
     }
     static public DataTeam CreateTeam(int team_id)
     {
-        JSONNode teams = DataFile.LoadResJSon("datas/teams");
+        JSONNode teams = DataFile.LoadResJson("datas/teams");
         for (int i = 0; i < teams.Count; i++) {            
             if ((int)teams[i]["id"].AsInt == team_id) {
                 return new DataTeam(teams[i]);
@@ -51,7 +51,7 @@ public static class DataManager
     static public List<DataTeam> CreateTeams(int org_id)
     {
         List<DataTeam> teams = new List<DataTeam>();
-        JSONNode jsonTeams = DataFile.LoadResJSon("datas/teams");
+        JSONNode jsonTeams = DataFile.LoadResJson("datas/teams");
         for (int i = 0; i < jsonTeams.Count; i++) {
             if ((int)jsonTeams[i]["org1_id"].AsInt == org_id || (int)jsonTeams[i]["org2_id"].AsInt == org_id) {
                 teams.Add(new DataTeam(jsonTeams[i]));
@@ -62,7 +62,7 @@ public static class DataManager
     static public List<DataTeam> CreateTeams(TeamType team_type)
     {
         List<DataTeam> teams = new List<DataTeam>();
-        JSONNode jsonTeams = DataFile.LoadResJSon("datas/teams");
+        JSONNode jsonTeams = DataFile.LoadResJson("datas/teams");
         for (int i = 0; i < jsonTeams.Count; i++) {
             if ((int)jsonTeams[i]["tur"].AsInt == (int)team_type) {
                 teams.Add(new DataTeam(jsonTeams[i]));
@@ -73,7 +73,7 @@ public static class DataManager
     static public List<DataTeam> CreateTeams(TeamType team_type, Zone zone)
     {
         List<DataTeam> teams = new List<DataTeam>();
-        JSONNode jsonTeams = DataFile.LoadResJSon("datas/teams");
+        JSONNode jsonTeams = DataFile.LoadResJson("datas/teams");
         for (int i = 0; i < jsonTeams.Count; i++) {
             if ((int)jsonTeams[i]["tur"].AsInt == (int)team_type) {
                 if ((int)jsonTeams[i]["bolge"].AsInt == (int)zone || zone == Zone.all) {
@@ -85,7 +85,7 @@ public static class DataManager
     }
     static public DataSquad CreateSquad(int team_id)
     {
-        JSONNode tactics = DataFile.LoadResJSon("datas/tactics");
+        JSONNode tactics = DataFile.LoadResJson("datas/tactics");
         DataSquad squad = new DataSquad();
 
         for (int i = 0; i < tactics.Count; i++) {
@@ -105,7 +105,7 @@ public static class DataManager
     static public List<Player> CreatePlayers(int team_id)
     {
         List<Player> players = new List<Player>();
-        JSONNode jsonPlayers = DataFile.LoadResJSon("datas/players");
+        JSONNode jsonPlayers = DataFile.LoadResJson("datas/players");
 
         for (int i = 0; i < jsonPlayers.Count; i++) {
             if (jsonPlayers[i]["takim1_id"].AsInt == team_id || jsonPlayers[i]["takim2_id"].AsInt == team_id) {

@@ -47,19 +47,19 @@ public class JQControl : JQObject
 		}
 		else if(operation == "move")
 		{
-			float deplacment = this.speed;
+			float moveSpeed = this.speed;
         	Vector2 direction = (targetPosition-currentPosition).normalized;
         	float distance = Vector2.Distance(targetPosition, currentPosition);
 
         	if(this.slowing)
-				deplacment = Mathf.Clamp(this.speed*distance/50, 1f, this.speed);
+				moveSpeed = Mathf.Clamp(this.speed*distance/50, 1f, this.speed);
 
-        	this.isActive = (distance > deplacment*deltaTime);
+        	this.isActive = (distance > moveSpeed*deltaTime);
 
 			if(!this.isActive)
 				currentPosition = targetPosition;
         	else
-				currentPosition += direction*deplacment*deltaTime;
+				currentPosition += direction*moveSpeed*deltaTime;
 			
 			control.Location = new Point(currentPosition);
 		}

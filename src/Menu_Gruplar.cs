@@ -71,7 +71,7 @@ public class Menu_Gruplar : BaseGUIMenu
          {
             grid_groups[group.id].data = group;
             grid_matches[group.id].data = group;
-            LoadGroupStandign(group, grid_groups[group.id]);
+            LoadGroupStanding(group, grid_groups[group.id]);
          }
       }
    }
@@ -109,7 +109,7 @@ public class Menu_Gruplar : BaseGUIMenu
       }
    }
 
-   private void LoadGroupStandign(GroupManager group, GridController grid)
+   private void LoadGroupStanding(GroupManager group, GridController grid)
    {
       var t = new DataTable();
       foreach (var stat in group.stats)
@@ -237,7 +237,7 @@ public class Menu_Gruplar : BaseGUIMenu
    {
       _selGroup = _groups.IndexOf(group);
       LoadGroupMatches(group);
-      LoadGroupStandign(group, grid_standing);
+      LoadGroupStanding(group, grid_standing);
    }
 
    private void BackGroup_Click(object sender, MouseEventArgs e)

@@ -54,7 +54,7 @@ public class Menu_HizliMac : BaseGUIMenu
       }
       else
       {
-         NavBar.BilinkTitle();
+         NavBar.BlinkTitle();
       }
    }
 

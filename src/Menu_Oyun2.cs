@@ -58,7 +58,7 @@ public class Menu_Oyun2 : BaseGUIMenu
 
     void StartGame()
     {
-        UpdataPanelLayout();
+        UpdatePanelLayout();
 
         if (ShopData.current.product_noads == 0 && Ads.banner == null)
             Ads.CreateBanner(true, null);
@@ -66,7 +66,7 @@ public class Menu_Oyun2 : BaseGUIMenu
         Game.current.StartGame();
     }
 
-    void UpdataPanelLayout()
+    void UpdatePanelLayout()
     {
         float offset = 0;
 

@@ -130,24 +130,24 @@ public class Menu_PuanDurumu : BaseGUIMenu
 		if (_showGrid == 1)
 		{
 			_showGrid = 2;
-			LoadStandign(grid_standing1, 1, 10);
+			LoadStanding(grid_standing1, 1, 10);
 			// Positions are 1-based and inclusive, so with 20 teams this loads positions 18-20,
 			// the bottom three, under the top ten.
-			LoadStandign(grid_standing2, League.group.teamCount-2, League.group.teamCount);
+			LoadStanding(grid_standing2, League.group.teamCount-2, League.group.teamCount);
 			// The second grid moves up or down to sit just below whichever first grid is shown.
 			grid_standing2.control.Location = new Point(0, 404);
 		}
 		else if (_showGrid == 2)
 		{
 			_showGrid = 1;
-			LoadStandign(grid_standing1, 1, 3);
-			LoadStandign(grid_standing2, 11, League.group.teamCount);
+			LoadStanding(grid_standing1, 1, 3);
+			LoadStanding(grid_standing2, 11, League.group.teamCount);
 			grid_standing2.control.Location = new Point(0, 124);
 		}
 
 	}
 
-	void LoadStandign(GridController grid, int startNum, int endNum)
+	void LoadStanding(GridController grid, int startNum, int endNum)
 	{
 
 		DataTable table = new DataTable();

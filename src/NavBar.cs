@@ -84,11 +84,11 @@ public class NavBar : BaseGUIMenu
 		current.title_text.Parent.Visible = text.Trim().Length > 0;
 
 
-		BilinkTitle();		
+		BlinkTitle();		
 	}
 
 	// -------------------------------------------
-	public static void BilinkTitle()
+	public static void BlinkTitle()
 	{
 		JQ.Fade(current.title_text, 0f, 1f, 0.75f, null);		
 	}

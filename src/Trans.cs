@@ -181,23 +181,23 @@ public static class Trans {
 
     }
 
-    public static Transform GetChild ( Transform pranet , int index ) {
-        if ( index >= pranet.childCount ) {
+    public static Transform GetChild ( Transform parent , int index ) {
+        if ( index >= parent.childCount ) {
             return null;
         }
-        return pranet.GetChild ( index );
+        return parent.GetChild ( index );
     }
 
-    public static Transform GetChild ( GameObject pranet , int index ) {
-        return GetChild ( pranet.transform , index );
+    public static Transform GetChild ( GameObject parent , int index ) {
+        return GetChild ( parent.transform , index );
     }
 
-    public static Transform GetChild ( MonoBehaviour pranet , string childName ) {
-        return GetChild ( pranet.transform , childName );
+    public static Transform GetChild ( MonoBehaviour parent , string childName ) {
+        return GetChild ( parent.transform , childName );
     }
 
-    public static Transform GetChild ( Transform pranet , string childName ) {
-        Transform[] transforms = pranet.GetComponentsInChildren<Transform> ();
+    public static Transform GetChild ( Transform parent , string childName ) {
+        Transform[] transforms = parent.GetComponentsInChildren<Transform> ();
         foreach ( Transform current in transforms ) {
             if ( current.name == childName ) {
                 return current;
@@ -206,8 +206,8 @@ public static class Trans {
         return null;
     }
 
-    public static Transform GetChild ( GameObject pranet , string childName ) {
-        return GetChild ( pranet.transform , childName );
+    public static Transform GetChild ( GameObject parent , string childName ) {
+        return GetChild ( parent.transform , childName );
     }
 
     public static MonoBehaviour[] Sort ( MonoBehaviour[] objects , Vector3 refCoord ) {
