@@ -84,14 +84,14 @@ public static class Trans {
     }
 
     public static void pitch ( Transform transform , float value , bool append = false ) {
-        Vector3 localEuler = transform.eulerAngles;
+        Vector3 euler = transform.eulerAngles;
         if ( append ) {
-            localEuler.x += value;
+            euler.x += value;
         }
         else {
-            localEuler.x = value;
+            euler.x = value;
         }
-        transform.eulerAngles = localEuler;
+        transform.eulerAngles = euler;
     }
 
     public static void yaw ( MonoBehaviour obj , float value , bool append = false ) {
@@ -108,14 +108,14 @@ public static class Trans {
     }
 
     public static void yaw ( Transform transform , float value , bool append = false ) {
-        Vector3 localEuler = transform.eulerAngles;
+        Vector3 euler = transform.eulerAngles;
         if ( append ) {
-            localEuler.y += value;
+            euler.y += value;
         }
         else {
-            localEuler.y = value;
+            euler.y = value;
         }
-        transform.eulerAngles = localEuler;
+        transform.eulerAngles = euler;
     }
 
     public static void roll ( MonoBehaviour obj , float value , bool append = false ) {
@@ -132,14 +132,14 @@ public static class Trans {
     }
 
     public static void roll ( Transform transform , float value , bool append = false ) {
-        Vector3 localEuler = transform.eulerAngles;
+        Vector3 euler = transform.eulerAngles;
         if ( append ) {
-            localEuler.z += value;
+            euler.z += value;
         }
         else {
-            localEuler.z = value;
+            euler.z = value;
         }
-        transform.eulerAngles = localEuler;
+        transform.eulerAngles = euler;
     }
 
     public static Color MakeColor ( int r , int g , int b , int a = 255 ) {
@@ -167,7 +167,7 @@ public static class Trans {
         else if ( a < 0 ) {
             a = 0;
         }
-        return new Color( (float)r / 255f , (float)g / 255f , (float)b / 255f , (float)a / 255f );
+        return new Color( r / 255f , g / 255f , b / 255f , a / 255f );
     }
 
     public static Color MakeColorOne ( int value , int a = 255 ) {
@@ -252,9 +252,9 @@ public static class Trans {
 
     public static bool RaycastPlane ( Ray ray , Vector3 planePosition , Vector3 planeUp , float maxDistance , out Vector3 point ) {
         Plane plane = new Plane ( planeUp , planePosition );
-        float num;
-        if ( plane.Raycast ( ray , out num ) ) {
-            point = ray.GetPoint ( num );
+        float distance;
+        if ( plane.Raycast ( ray , out distance ) ) {
+            point = ray.GetPoint ( distance );
             return Vector3.Distance ( planePosition , point ) < maxDistance;
         }
         point = Vector3.zero;
