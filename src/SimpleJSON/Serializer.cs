@@ -107,31 +107,25 @@ namespace SimpleJSON
 		{
 			get
 			{
-				IEnumerator<JSONNode> enumerator = this.m_List.GetEnumerator();
-				while (enumerator.MoveNext())
+				foreach (JSONNode node in this.m_List)
 				{
-					JSONNode n = enumerator.Current;
-					yield return n;
+					yield return node;
 				}
-				yield break;
 			}
 		}
 
 		public IEnumerator GetEnumerator()
 		{
-			IEnumerator<JSONNode> enumerator = this.m_List.GetEnumerator();
-			while (enumerator.MoveNext())
+			foreach (JSONNode node in this.m_List)
 			{
-				JSONNode n = enumerator.Current;
-				yield return n;
+				yield return node;
 			}
-			yield break;
 		}
 
 		public override string ToString()
 		{
 			string text = "[ ";
-			foreach (JSONNode current in this.m_List)
+			foreach (JSONNode node in this.m_List)
 			{
 				// The text starts as "[ " (length 2), so the comma is skipped only before the
 				// first element.
@@ -139,7 +133,7 @@ namespace SimpleJSON
 				{
 					text += ", ";
 				}
-				text += current.ToString();
+				text += node.ToString();
 			}
 			return text + " ]";
 		}
@@ -147,7 +141,7 @@ namespace SimpleJSON
 		public override string ToString(string aPrefix)
 		{
 			string text = "[ ";
-			foreach (JSONNode current in this.m_List)
+			foreach (JSONNode node in this.m_List)
 			{
 				// The check is against 3 because the text starts as "[ ", and after the first
 				// element a newline and indent have made it longer.
@@ -156,7 +150,7 @@ namespace SimpleJSON
 					text += ", ";
 				}
 				text = text + "\n" + aPrefix + "   ";
-				text += current.ToString(aPrefix + "   ");
+				text += node.ToString(aPrefix + "   ");
 			}
 			return text + "\n" + aPrefix + "]";
 		}
@@ -244,9 +238,9 @@ namespace SimpleJSON
 		public Dictionary<string, object> GetData()
 		{
 			Dictionary<string, object> dictionary = new Dictionary<string, object>();
-			foreach (string current in this.m_Dict.Keys)
+			foreach (string key in this.m_Dict.Keys)
 			{
-				dictionary[current] = this.m_Dict[current].Value;
+				dictionary[key] = this.m_Dict[key].Value;
 			}
 			return dictionary;
 		}
@@ -291,9 +285,9 @@ namespace SimpleJSON
 			{
 				return null;
 			}
-			KeyValuePair<string, JSONNode> keyValuePair = this.m_Dict.ElementAt(aIndex);
-			this.m_Dict.Remove(keyValuePair.Key);
-			return keyValuePair.Value;
+			KeyValuePair<string, JSONNode> entry = this.m_Dict.ElementAt(aIndex);
+			this.m_Dict.Remove(entry.Key);
+			return entry.Value;
 		}
 
 		/// <summary>
@@ -308,8 +302,7 @@ namespace SimpleJSON
 				string key = (
 					from k in this.m_Dict
 					where k.Value == aNode
-					select k into k
-					select k.Key).First<string>();
+					select k.Key).First();
 				this.m_Dict.Remove(key);
 				result = aNode;
 			}
@@ -324,13 +317,10 @@ namespace SimpleJSON
 		{
 			get
 			{
-				IEnumerator<KeyValuePair<string, JSONNode>> enumerator = this.m_Dict.GetEnumerator();
-				while (enumerator.MoveNext())
+				foreach (KeyValuePair<string, JSONNode> entry in this.m_Dict)
 				{
-					KeyValuePair<string, JSONNode> N = enumerator.Current;
-					yield return N.Value;
+					yield return entry.Value;
 				}
-				yield break;
 			}
 		}
 
@@ -340,19 +330,16 @@ namespace SimpleJSON
 		/// </summary>
 		public IEnumerator GetEnumerator()
 		{
-			IEnumerator<KeyValuePair<string, JSONNode>> enumerator = this.m_Dict.GetEnumerator();
-			while (enumerator.MoveNext())
+			foreach (KeyValuePair<string, JSONNode> entry in this.m_Dict)
 			{
-				KeyValuePair<string, JSONNode> N = enumerator.Current;
-				yield return N;
+				yield return entry;
 			}
-			yield break;
 		}
 
 		public override string ToString()
 		{
 			string text = "{";
-			foreach (KeyValuePair<string, JSONNode> current in this.m_Dict)
+			foreach (KeyValuePair<string, JSONNode> entry in this.m_Dict)
 			{
 				// The text starts as "{" (length 1), and the first entry always pushes it past 2,
 				// so every later entry gets a leading comma.
@@ -360,15 +347,7 @@ namespace SimpleJSON
 				{
 					text += ", ";
 				}
-				string text2 = text;
-				text = string.Concat(new string[]
-				{
-					text2,
-					"\"",
-					JSONNode.Escape(current.Key),
-					"\":",
-					current.Value.ToString()
-				});
+				text += "\"" + JSONNode.Escape(entry.Key) + "\":" + entry.Value.ToString();
 			}
 			return text + "}";
 		}
@@ -376,22 +355,14 @@ namespace SimpleJSON
 		public override string ToString(string aPrefix)
 		{
 			string text = "{ ";
-			foreach (KeyValuePair<string, JSONNode> current in this.m_Dict)
+			foreach (KeyValuePair<string, JSONNode> entry in this.m_Dict)
 			{
 				if (text.Length > 3)
 				{
 					text += ", ";
 				}
 				text = text + "\n" + aPrefix + "   ";
-				string text2 = text;
-				text = string.Concat(new string[]
-				{
-					text2,
-					"\"",
-					JSONNode.Escape(current.Key),
-					"\" : ",
-					current.Value.ToString(aPrefix + "   ")
-				});
+				text += "\"" + JSONNode.Escape(entry.Key) + "\" : " + entry.Value.ToString(aPrefix + "   ");
 			}
 			return text + "\n" + aPrefix + "}";
 		}
@@ -401,10 +372,10 @@ namespace SimpleJSON
 			// Each entry is written as its key string followed by its node's serialized form.
 			aWriter.Write((byte)2);
 			aWriter.Write(this.m_Dict.Count);
-			foreach (string text in this.m_Dict.Keys)
+			foreach (string key in this.m_Dict.Keys)
 			{
-				aWriter.Write(text);
-				this.m_Dict[text].Serialize(aWriter);
+				aWriter.Write(key);
+				this.m_Dict[key].Serialize(aWriter);
 			}
 		}
 	}
@@ -423,23 +394,11 @@ namespace SimpleJSON
 		public static string ConvertJson(Dictionary<object, object> data)
 		{
 			string text = "{";
-			foreach (KeyValuePair<object, object> current in data)
+			foreach (KeyValuePair<object, object> entry in data)
 			{
-				string text2 = text;
-				text = string.Concat(new object[]
-				{
-					text2,
-					"\"",
-					JSONNode.Escape(current.Key.ToString()),
-					"\":\"",
-					JSONNode.Escape(Convert.ToString(current.Value)),
-					"\","
-				});
+				text += "\"" + JSONNode.Escape(entry.Key.ToString()) + "\":\"" + JSONNode.Escape(Convert.ToString(entry.Value)) + "\",";
 			}
-			return text.Trim(new char[]
-			{
-				','
-			}) + "}";
+			return text.Trim(',') + "}";
 		}
 	}
 }
