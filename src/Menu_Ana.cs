@@ -16,7 +16,6 @@ public class Menu_Ana : BaseGUIMenu
 	private List<GameData[]> _cupGames;
 	
 	private GameData _selGame;
-	private static NotifyEvent tg;
 
 	protected override void OnAwake ()
 	{

@@ -11,7 +11,6 @@ public class Menu_Login : BaseGUIMenu
 
     // *************************************************
     
-    static NotifyEvent tn;
 
     protected override void OnAwake()
     {

@@ -14,7 +14,6 @@ public static class User
     public static DataSquad squad;
     public static List<Player> players;
 
-    static System.Comparison<Player> sc;
 
     /// <summary>
     /// Any goalkeeper or shooter id in Squad that is not among the team's players throws the whole
