@@ -25,8 +25,8 @@ public class Board : BaseGUIMenu
 	{
 		AddDown(btn_leaderBoard, Btn_Down);
 		AddDown(btn_achievements, Btn_Down);
-		AddUp(btn_leaderBoard, Btn1_Up);
-		AddUp(btn_achievements, Btn2_Up);
+		AddUp(btn_leaderBoard, LeaderBoard_Up);
+		AddUp(btn_achievements, Achievements_Up);
 		
 	}
 	
@@ -200,7 +200,7 @@ public class Board : BaseGUIMenu
 		btn.Location = new Point(-25, btn.Location.Y);
 	}
 	
-	private void Btn1_Up(object sender, MouseEventArgs e)
+	private void LeaderBoard_Up(object sender, MouseEventArgs e)
 	{
 		DoRequest(delegate {
 		
@@ -214,7 +214,7 @@ public class Board : BaseGUIMenu
 		btn.Location = new Point(0, btn.Location.Y);
 	}
 	
-	private void Btn2_Up(object sender, MouseEventArgs e)
+	private void Achievements_Up(object sender, MouseEventArgs e)
 	{
 		DoRequest(delegate {
 		

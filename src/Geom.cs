@@ -843,7 +843,7 @@ public static class Geom
     /// </summary>
     /// <param name="plist"></param>
     /// <returns></returns>
-    public static Vector2[] ReserveOrder(Vector2[] plist)
+    public static Vector2[] ReverseOrder(Vector2[] plist)
     {
         int max = plist.Length;
         Vector2[] rva = new Vector2[plist.Length];

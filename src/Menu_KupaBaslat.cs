@@ -29,8 +29,8 @@ public class Menu_KupaBaslat : BaseGUIMenu
 
     protected override void OnStart()
     {
-        btn_n.MouseClick += Btn_n1_MouseClick;
-        btn_b.MouseClick += Btn_b1_MouseClick;
+        btn_n.MouseClick += Btn_n_MouseClick;
+        btn_b.MouseClick += Btn_b_MouseClick;
 
         grid.RowMouseClick = Row_MouseClick;
         grid.NewRowAdded = NewRowAdded;
@@ -68,7 +68,7 @@ public class Menu_KupaBaslat : BaseGUIMenu
         }
     }
 
-    private void Btn_n1_MouseClick(object sender, MouseEventArgs e)
+    private void Btn_n_MouseClick(object sender, MouseEventArgs e)
     {
         _start += _limit;
 
@@ -80,7 +80,7 @@ public class Menu_KupaBaslat : BaseGUIMenu
         LoadTeams(grid, _start);
     }
 
-    private void Btn_b1_MouseClick(object sender, MouseEventArgs e)
+    private void Btn_b_MouseClick(object sender, MouseEventArgs e)
     {
         _start -= _limit;
 

@@ -121,7 +121,7 @@ public class Menu_MacSonu : BaseGUIMenu
         Loading.Show("Loading...");
         Close();
         SaveGame();
-        Ads.ShowNextVideo(AdsShowResult1);
+        Ads.ShowNextVideo(NextAdsShowResult);
     }
 
     void Again_Click(object sender, MouseEventArgs e)
@@ -129,15 +129,15 @@ public class Menu_MacSonu : BaseGUIMenu
         Loading.Show("Loading...");
         Close();
         Ads.PassFree();
-        Ads.ShowVideo(AdsZone.rewardedVideo, AdsShowResult2);
+        Ads.ShowVideo(AdsZone.rewardedVideo, AgainAdsShowResult);
     }
 
-    private void AdsShowResult1(ShowResult result)
+    private void NextAdsShowResult(ShowResult result)
     {
         SceneManager.LoadScene("menu", LoadSceneMode.Single);
     }
 
-    private void AdsShowResult2(ShowResult result)
+    private void AgainAdsShowResult(ShowResult result)
     {
         SceneManager.LoadScene("stadium", LoadSceneMode.Single);
     }
@@ -151,19 +151,19 @@ public class Menu_MacSonu : BaseGUIMenu
         GetControl("xp def").FindControl("text").Text = "Defensive XP : " + Menu_Oyun.current.defScore;
         GetControl("xp off").FindControl("text").Text = "Offensive XP : " + Menu_Oyun.current.offScore;
 
-        int score3 = 0;
+        int winScore = 0;
         if (Game.myTeam.score == Game.rivalTeam.score)
         {
-            score3 = 1;
+            winScore = 1;
         }
         else if (Game.myTeam.score > Game.rivalTeam.score)
         {
-            score3 = 3;
+            winScore = 3;
         }
 
-        GetControl("xp win").FindControl("text").Text = "Win XP : " + score3;
+        GetControl("xp win").FindControl("text").Text = "Win XP : " + winScore;
 
-        int score = Menu_Oyun.current.totScore + score3;
+        int score = Menu_Oyun.current.totScore + winScore;
 
         GetControl("xp tot").FindControl("text").Text = "Total XP : " + score;
         _score = score;

@@ -32,8 +32,8 @@ public class Menu_TakimSec : BaseGUIMenu
 
 	protected override void OnStart()
 	{
-		btn_n.MouseClick += Btn_n1_MouseClick;
-		btn_b.MouseClick += Btn_b1_MouseClick;
+		btn_n.MouseClick += Btn_n_MouseClick;
+		btn_b.MouseClick += Btn_b_MouseClick;
 
 		grid.RowMouseClick = Row_MouseClick;
 		grid.NewRowAdded = NewRowAdded;
@@ -56,7 +56,7 @@ public class Menu_TakimSec : BaseGUIMenu
 		LoadTeams(grid, 0);
 	}
 
-	void Btn_n1_MouseClick(object sender, MouseEventArgs e)
+	void Btn_n_MouseClick(object sender, MouseEventArgs e)
 	{
 		// Paging past the last page wraps back to the first.
 		_start += _limit;
@@ -68,7 +68,7 @@ public class Menu_TakimSec : BaseGUIMenu
 		LoadTeams(grid, _start);
 	}
 
-	void Btn_b1_MouseClick(object sender, MouseEventArgs e)
+	void Btn_b_MouseClick(object sender, MouseEventArgs e)
 	{
 		_start -= _limit;
 		if (_start < 0)
