@@ -187,7 +187,7 @@ public static class DataManager
         // An odd count gets one number more, and whoever meets it rests that week
         int restNum = teamCount;
         teamCount += teamCount % 2;
-        int matches = teamCount - 1;
+        int weekCount = teamCount - 1;
         int matchesPerWeek = teamCount / 2;
 
         for (int i = 0; i < teamCount; i++) {
@@ -195,7 +195,7 @@ public static class DataManager
         }
 
         // Try combinations
-        for (int week = 0; week < matches; week++) {
+        for (int week = 0; week < weekCount; week++) {
             for (int i = 0; i < matchesPerWeek; i++) {
                 int homeIndex = i;
                 int awayIndex = teamCount - 1 - i;
@@ -229,7 +229,7 @@ public static class DataManager
             for (int i = 0; i < count; i++) {
                 Match match = list[i];
                 Match clone = new Match();
-                clone.week = matches + match.week;
+                clone.week = weekCount + match.week;
                 clone.homeNum = match.awayNum;
                 clone.awayNum = match.homeNum;
                 list.Add(clone);

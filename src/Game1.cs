@@ -942,18 +942,18 @@ public class Game1 : Game
 
 
 
-		Vector2 dir1 = Geom.MovePoint(nearPost, farPost, x);
-		Vector2 dir2 = Geom.MovePoint(farPost, nearPost, x);
+		Vector2 nearPoint = Geom.MovePoint(nearPost, farPost, x);
+		Vector2 farPoint = Geom.MovePoint(farPost, nearPost, x);
 
-		if (!new Region(ball.position2d, dir1, 2f).Contains(defencePlayers[0].position2d))
+		if (!new Region(ball.position2d, nearPoint, 2f).Contains(defencePlayers[0].position2d))
 		{
-			point = dir1.V3(y);
+			point = nearPoint.V3(y);
 		}
 		else
 		{
 			if (!onlyNearCorner)
 			{
-				point = dir2.V3(y);
+				point = farPoint.V3(y);
 			}
 		}
 

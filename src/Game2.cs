@@ -81,20 +81,20 @@ public class Game2 : Game
         ballHitRadius = 0.6f;
 
         Level.OnLevelChanged = OnLevelChanged;
-        var d = 42;
-        Level.Create(d, 16, 20, 14, false, false);
-        Level.Create(d, 17, 15, 16, false, false);
+        var time = 42;
+        Level.Create(time, 16, 20, 14, false, false);
+        Level.Create(time, 17, 15, 16, false, false);
 
-        Level.Create(d, 16, 20, 14, true, false);
-        Level.Create(d, 17, 15, 16, true, false);
+        Level.Create(time, 16, 20, 14, true, false);
+        Level.Create(time, 17, 15, 16, true, false);
 
-        Level.Create(d, 16, 20, 10, false, true);
-        Level.Create(d, 17, 20, 12, false, true);
-        Level.Create(d, 18, 18, 12, false, true);
+        Level.Create(time, 16, 20, 10, false, true);
+        Level.Create(time, 17, 20, 12, false, true);
+        Level.Create(time, 18, 18, 12, false, true);
 
-        Level.Create(d, 16, 22, 8, true, true);
-        Level.Create(d, 17, 22, 10, true, true);
-        Level.Create(d, 18, 22, 12, true, true);
+        Level.Create(time, 16, 22, 8, true, true);
+        Level.Create(time, 17, 22, 10, true, true);
+        Level.Create(time, 18, 22, 12, true, true);
 
         NextLevel();
     }
@@ -412,16 +412,16 @@ public class Game2 : Game
 
     private void DoShooting(ShootoutInfo info)
     {
-        var cam = RobotCam.current;
-        if (cam.lastAnim == "down2")
+        var robotCam = RobotCam.current;
+        if (robotCam.lastAnim == "down2")
         {
-            if (!cam.IsPlaying())            
-                cam.Play("up");                            
+            if (!robotCam.IsPlaying())            
+                robotCam.Play("up");                            
         }
         else
         {
-            if (!cam.IsPlaying())                         
-                cam.Play("down2");
+            if (!robotCam.IsPlaying())                         
+                robotCam.Play("down2");
         }
         state = ShotState.shooting;
         ball.Shot(info);

@@ -151,7 +151,7 @@ public class GkController : BasePlayerController {
 
     }
 
-    private void OnTouchBall ( Transform obj ) {
+    private void OnTouchBall ( Transform bone ) {
         if ( Game.mode != GameMode.shootout && _savedTriggerOk == false ) {
             _savedTriggerOk = true;
             JQ.Trigger ( 1f , x => {

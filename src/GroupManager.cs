@@ -120,11 +120,11 @@ public class GroupManager
 	{
 		foreach (DataMatchStats stat in stats)
 		{
-			List<DataMatch> tmstats = GetTeamMatches(MatchFindType.played, stat.takim_id);
+			List<DataMatch> teamMatches = GetTeamMatches(MatchFindType.played, stat.takim_id);
 
-			if (tmstats == null) tmstats = new List<DataMatch>();
+			if (teamMatches == null) teamMatches = new List<DataMatch>();
 
-			stat.Load(tmstats);
+			stat.Load(teamMatches);
 		}
 
 		// Before any week is played the table is ordered by team.ad; after that,
@@ -416,7 +416,7 @@ public class GroupManager
         Guc g2 = GetGuc(dfn_guc);
 
         // Kısıtlar Listesi
-        List<int> Array = new List<int>();
+        List<int> weights = new List<int>();
 
         // The home bonus scales only team1's weight: 225 becomes 247 after truncation.
         if (homeFactor)
@@ -424,13 +424,13 @@ public class GroupManager
             fac_t1 = (int)((float)fac_t1 * 1.1f);
         }
 
-        Array.Add(fac_t1);
-        Array.Add(fac_t2);
+        weights.Add(fac_t1);
+        weights.Add(fac_t2);
         // Without drawFactor the list holds only the two win weights.
-        if (drawFactor) Array.Add(fac_eşit);
+        if (drawFactor) weights.Add(fac_eşit);
 
         // Skor Oluştur
-        int winner = Geom.SelectRandomRange(Array);
+        int winner = Geom.SelectRandomRange(weights);
 
         // The index returned picks the outcome from the weight list: 0 is a team1 win, 1 a team2
         // win, and anything else a draw.

@@ -77,9 +77,9 @@ public class Menu_HaftaMaclar : BaseGUIMenu
 
    private void StartMatch()
    {
-      var phase = League.GetNextWeek(League.phase);
+      var week = League.GetNextWeek(League.phase);
 
-      var m = League.GetGroup(League.phase, User.team).GetMatch(phase, User.team.id);
+      var m = League.GetGroup(League.phase, User.team).GetMatch(week, User.team.id);
 
       if (User.team.id == m.team1.id)
       {

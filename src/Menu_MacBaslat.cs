@@ -78,43 +78,43 @@ public class Menu_MacBaslat : BaseGUIMenu
 
     void CreateModelPlayer(DataTeam team)
     {
-        List<Player> temp = new List<Player>();
+        List<Player> players;
 
         if (team.id == User.team.id)
         {
-            temp = User.GetAcePlayers();
+            players = User.GetAcePlayers();
         }
         else
         {
-            temp = Rival.GetAcePlayers();
+            players = Rival.GetAcePlayers();
         }
 
-        BasePlayerController p1 = Instantiate(playerObj).AddComponent<BasePlayerController>();
-        p1.Initialize();
-        p1.Setup(new Team(team), temp[Geom.Randomize(1, 6)], pAC);
+        BasePlayerController player = Instantiate(playerObj).AddComponent<BasePlayerController>();
+        player.Initialize();
+        player.Setup(new Team(team), players[Geom.Randomize(1, 6)], pAC);
 
-        p1.mAnimator.enabled = true;
-        p1.PlayAnim("m_start", 0);
+        player.mAnimator.enabled = true;
+        player.PlayAnim("m_start", 0);
 
         if (team == Game.match.team1)
         {
-            _player1 = p1;
-            model1.target = p1.gameObject;
+            _player1 = player;
+            model1.target = player.gameObject;
             model1.GetComponent<Camera>().farClipPlane = 10;
-            p1.position2d = new Vector2(-2, 0);
+            player.position2d = new Vector2(-2, 0);
 
-            p1.transform.eulerAngles = new Vector3(0, 150, 0);
-            p1.SetLookTarget(model1.transform.position + (Vector3.up * 0.5f));
+            player.transform.eulerAngles = new Vector3(0, 150, 0);
+            player.SetLookTarget(model1.transform.position + (Vector3.up * 0.5f));
         }
         else
         {
-            _player2 = p1;
-            model2.target = p1.gameObject;
+            _player2 = player;
+            model2.target = player.gameObject;
             model2.GetComponent<Camera>().farClipPlane = 10;
-            p1.position2d = new Vector2(2, 0);
+            player.position2d = new Vector2(2, 0);
 
-            p1.transform.eulerAngles = new Vector3(0, -150, 0);
-            p1.SetLookTarget(model2.transform.position + (Vector3.up * 0.5f));
+            player.transform.eulerAngles = new Vector3(0, -150, 0);
+            player.SetLookTarget(model2.transform.position + (Vector3.up * 0.5f));
         }
     }
 

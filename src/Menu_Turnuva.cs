@@ -183,33 +183,33 @@ public class Menu_Turnuva : BaseGUIMenu
 	// -------------------------------------------
 	public void UpdatePanelColors(string skin)
 	{
-		Color b = Color.black;
-		Color c = Color.white;
+		Color buttonsColor = Color.black;
+		Color menuColor = Color.white;
 		
 		if (skin == "EL")
 		{
-			b = Trans.MakeColor(255, 130, 0);
-			c = b;
+			buttonsColor = Trans.MakeColor(255, 130, 0);
+			menuColor = buttonsColor;
 		}
 		else if (skin == "RU18")
 		{
-			b = Color.red;
-			c = b;
+			buttonsColor = Color.red;
+			menuColor = buttonsColor;
 		}
 		else if (skin == "EU16")
 		{
-			b = Trans.MakeColor(65, 225, 245);
-			c = b;
+			buttonsColor = Trans.MakeColor(65, 225, 245);
+			menuColor = buttonsColor;
 		}
 		else if (skin == "CA16")
 		{
-			b = Trans.MakeColor(200, 195, 0);
-			c = b;
+			buttonsColor = Trans.MakeColor(200, 195, 0);
+			menuColor = buttonsColor;
 		}
 		
 
-		Menu.current.pnl_buttons.SetColor(b);
-		Menu.current.control.SetColor(c);
+		Menu.current.pnl_buttons.SetColor(buttonsColor);
+		Menu.current.control.SetColor(menuColor);
 	}
 	
 	// -------------------------------------------

@@ -250,33 +250,33 @@ public class Menu_TurnuvaBaslat : BaseGUIMenu
 		League.SetValues(Phase.groups, _startScore);
 		League.Initialize(_parentOrg, _org);
 
-		int level = 0;
+		int groupCount = 0;
 		int legNum = 0;
 		
 		if (League.IsOrg("CL") || League.IsOrg("EL"))
 		{
-			level = 8;
+			groupCount = 8;
 			legNum = 2;
 		}
 		else if (League.IsOrg("RU18"))
 		{
-			level = 8;
+			groupCount = 8;
 			legNum = 1;
 		}
 		else if (League.IsOrg("EU16"))
 		{
-			level = 6;
+			groupCount = 6;
 			legNum = 1;
 		}
 		else if (League.IsOrg("CA16"))
 		{
-			level = 4;
+			groupCount = 4;
 			legNum = 1;
 		}
 		
 		List<DataTeam> globalTeams = new List<DataTeam>();
 		
-		for (int i=0; i<level; i++)
+		for (int i=0; i<groupCount; i++)
 		{
 			List<DataTeam> localTeams = new List<DataTeam>();
 			
@@ -290,7 +290,7 @@ public class Menu_TurnuvaBaslat : BaseGUIMenu
 			League.CreateGroup(Phase.groups, localTeams, legNum);
 		}
 		
-		pnlGroups.Size = new Bitverse.Unity.Gui.Size(pnlGroups.Size.Width, level > 4 ? 600 : 350);
+		pnlGroups.Size = new Bitverse.Unity.Gui.Size(pnlGroups.Size.Width, groupCount > 4 ? 600 : 350);
 		
 		for (int i=0; i<League.groups.Count; i++)
 		{
@@ -318,12 +318,12 @@ public class Menu_TurnuvaBaslat : BaseGUIMenu
 	}
 	
 	// -------------------------------------------
-	DataTeam SelectRandomTeam(int level, List<DataTeam> sourceList, List<DataTeam> globalList, List<DataTeam> localList)
+	DataTeam SelectRandomTeam(int pot, List<DataTeam> sourceList, List<DataTeam> globalList, List<DataTeam> localList)
 	{
 		List<object> tList = new List<object>();
 		foreach (DataTeam t in sourceList)
 		{
-			if (t.torba == level && globalList.Find(x => x.id == t.id) == null)
+			if (t.torba == pot && globalList.Find(x => x.id == t.id) == null)
 			{
 				tList.Add(t);
 			}

@@ -234,9 +234,9 @@ public class PlayerController : BasePlayerController
         if (Game.current.state!=ShotState.shooting) return;
 
         // generate head check
-        Vector3 touchHeight = GetPlanePoint(ball.position,ball.direction,Game.current.defenceDirection);
-        Vector2 touchPoint = Geom.V2(touchHeight);
-        float tHeight = (ball.height + touchHeight.y )/2f;
+        Vector3 planePoint = GetPlanePoint(ball.position,ball.direction,Game.current.defenceDirection);
+        Vector2 touchPoint = Geom.V2(planePoint);
+        float tHeight = (ball.height + planePoint.y )/2f;
 
         float distance = Distance(touchPoint);
 
@@ -271,14 +271,14 @@ public class PlayerController : BasePlayerController
         _shotTarget = _info.points[_info.points.Count-1];
 
         string anim = string.Empty;
-        Vector2 shotTarget = ball.position2d;
+        Vector2 lookTarget = ball.position2d;
         if (Distance(playerLPoint)>Distance(playerRPoint)) {
             // sol
             if (_shotTarget.y<1.25f) {
                 anim = "run_shot_1_L";
             } else {
                 anim = "run_shot_2_L";  // havadan
-                shotTarget+=(vector.right*0.6f);
+                lookTarget+=(vector.right*0.6f);
             }
         } else {
             // sag
@@ -286,11 +286,11 @@ public class PlayerController : BasePlayerController
                 anim = "run_shot_1_R";
             } else {
                 anim = "run_shot_2_R";    // havadan
-                shotTarget+=(vector.left*0.6f);
+                lookTarget+=(vector.left*0.6f);
             }
         }
         PlayAnim(anim,0);
-        LookAt(shotTarget);
+        LookAt(lookTarget);
     }
 
     void ShotLoop()
@@ -317,9 +317,9 @@ public class PlayerController : BasePlayerController
         }
     }
 
-    void OnTouchBall(Transform obj)
+    void OnTouchBall(Transform bone)
     {
-        if (obj.name.IndexOf("UpperArm")>-1 || obj.name.IndexOf("Forearm")>-1 || obj.name.IndexOf("Hand")>-1)
+        if (bone.name.IndexOf("UpperArm")>-1 || bone.name.IndexOf("Forearm")>-1 || bone.name.IndexOf("Hand")>-1)
             return;
 
         // SAVED

@@ -35,9 +35,9 @@ public static class Rival
 		// adds a null entry.
 		List<Player> list = new List<Player>();
 		list.Add(GetPlayer(squad.gk));
-		foreach (int a in squad.shooters)
+		foreach (int id in squad.shooters)
 		{
-			list.Add(GetPlayer(a));
+			list.Add(GetPlayer(id));
 		}
 		return list;
 	}
