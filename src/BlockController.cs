@@ -13,7 +13,7 @@ public class BlockController : BaseObject {
 
 	public static BlockController Create(BlockType type) {
 		GameObject o = GameObject.Instantiate (
-			DataFile.LoadResObj("objects/"+type)) as GameObject;
+			DataFile.LoadResObj("objects/"+type));
 		BlockController obj = o.GetComponent<BlockController> ();
 		
 		if (objects == null) {

@@ -11,7 +11,7 @@ public static class DataManager
     {
         JSONNode orgs = DataFile.LoadResJson("datas/organizations");
         for (int i = 0; i < orgs.Count; i++) {            
-            if ((int)orgs[i]["id"].AsInt == org_id) {
+            if (orgs[i]["id"].AsInt == org_id) {
                 return new DataOrg(orgs[i]);
             }
         }
@@ -21,7 +21,7 @@ public static class DataManager
     {
         JSONNode orgs = DataFile.LoadResJson("datas/organizations");
         for (int i = 0; i < orgs.Count; i++) {            
-            if ((string)orgs[i]["kod"].Value == code) {
+            if (orgs[i]["kod"].Value == code) {
                 return new DataOrg(orgs[i]);
             }
         }
@@ -32,7 +32,7 @@ public static class DataManager
         List<DataOrg> orgs = new List<DataOrg>();
         JSONNode jsonOrgs = DataFile.LoadResJson("datas/organizations");
         for (int i = 0; i < jsonOrgs.Count; i++) {
-            if ((int)jsonOrgs[i]["takim_tur"].AsInt == (int)team_type || team_type == TeamType.all) {
+            if (jsonOrgs[i]["takim_tur"].AsInt == (int)team_type || team_type == TeamType.all) {
                 orgs.Add(new DataOrg(jsonOrgs[i]));
             }
         }
@@ -42,7 +42,7 @@ public static class DataManager
     {
         JSONNode teams = DataFile.LoadResJson("datas/teams");
         for (int i = 0; i < teams.Count; i++) {            
-            if ((int)teams[i]["id"].AsInt == team_id) {
+            if (teams[i]["id"].AsInt == team_id) {
                 return new DataTeam(teams[i]);
             }
         }
@@ -53,7 +53,7 @@ public static class DataManager
         List<DataTeam> teams = new List<DataTeam>();
         JSONNode jsonTeams = DataFile.LoadResJson("datas/teams");
         for (int i = 0; i < jsonTeams.Count; i++) {
-            if ((int)jsonTeams[i]["org1_id"].AsInt == org_id || (int)jsonTeams[i]["org2_id"].AsInt == org_id) {
+            if (jsonTeams[i]["org1_id"].AsInt == org_id || jsonTeams[i]["org2_id"].AsInt == org_id) {
                 teams.Add(new DataTeam(jsonTeams[i]));
             }
         }
@@ -64,7 +64,7 @@ public static class DataManager
         List<DataTeam> teams = new List<DataTeam>();
         JSONNode jsonTeams = DataFile.LoadResJson("datas/teams");
         for (int i = 0; i < jsonTeams.Count; i++) {
-            if ((int)jsonTeams[i]["tur"].AsInt == (int)team_type) {
+            if (jsonTeams[i]["tur"].AsInt == (int)team_type) {
                 teams.Add(new DataTeam(jsonTeams[i]));
             }
         }
@@ -75,8 +75,8 @@ public static class DataManager
         List<DataTeam> teams = new List<DataTeam>();
         JSONNode jsonTeams = DataFile.LoadResJson("datas/teams");
         for (int i = 0; i < jsonTeams.Count; i++) {
-            if ((int)jsonTeams[i]["tur"].AsInt == (int)team_type) {
-                if ((int)jsonTeams[i]["bolge"].AsInt == (int)zone || zone == Zone.all) {
+            if (jsonTeams[i]["tur"].AsInt == (int)team_type) {
+                if (jsonTeams[i]["bolge"].AsInt == (int)zone || zone == Zone.all) {
                     teams.Add(new DataTeam(jsonTeams[i]));
                 }
             }
@@ -89,7 +89,7 @@ public static class DataManager
         DataSquad squad = new DataSquad();
 
         for (int i = 0; i < tactics.Count; i++) {
-            if ((int)tactics[i]["team_id"].AsInt == team_id) {
+            if (tactics[i]["team_id"].AsInt == team_id) {
                 squad.shooters = new int[5];
                 squad.gk = tactics[i]["player0"].AsInt;
                 squad.shooters[0] = tactics[i]["player6"].AsInt;

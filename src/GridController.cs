@@ -91,12 +91,12 @@ public class GridController : MonoBehaviour
 	
 	public float rowWidth
 	{
-		get { return (rowTemplate as BitControl).Size.Width; }
+		get { return rowTemplate.Size.Width; }
 	}
 	
 	public float rowHeight
 	{
-		get { return (rowTemplate as BitControl).Size.Height; }
+		get { return rowTemplate.Size.Height; }
 	}
 	
 	public string columnText
@@ -176,7 +176,7 @@ public class GridController : MonoBehaviour
 	public void AddNewRow(Dictionary<string, object> data)
 	{
 		GridRow row = new GridRow();
-		GameObject o = GameObject.Instantiate(rowTemplate.gameObject) as GameObject;
+		GameObject o = GameObject.Instantiate(rowTemplate.gameObject);
 		
 		row.grid = this;
 		row.items = new Dictionary<string, object>();
@@ -298,7 +298,7 @@ public class GridController : MonoBehaviour
 	void ResizeControls()
 	{
 		float w = _scrollControl.Size.Width;
-		float h = (float)_rows.Count * (rowHeight + rowMargin);
+		float h = _rows.Count * (rowHeight + rowMargin);
 		
 		if (disableAutoResize)
 		{

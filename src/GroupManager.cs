@@ -364,13 +364,13 @@ public class GroupManager
         {
             if (atm_guc > dfn_guc)
             {
-                fac_t1 = (int)((float)atm_guc*1.5f);
+                fac_t1 = (int)(atm_guc * 1.5f);
                 fac_t2 = dfn_guc;
             }
             else if (atm_guc < dfn_guc)
             {
                 fac_t1 = atm_guc;
-                fac_t2 = (int)((float)dfn_guc * 1.5f);
+                fac_t2 = (int)(dfn_guc * 1.5f);
             }
 
             fac_eşit = (atm_guc + dfn_guc) / 5; // Beraberlik Oranı
@@ -380,13 +380,13 @@ public class GroupManager
             // Example: guc 90 against 60 gives 225 and 60, and a draw weight of 150 / 6 = 25.
             if (atm_guc > dfn_guc)
             {
-                fac_t1 = (int)((float)atm_guc * 2.5f);
+                fac_t1 = (int)(atm_guc * 2.5f);
                 fac_t2 = dfn_guc;
             }
             else if (atm_guc < dfn_guc)
             {
                 fac_t1 = atm_guc;
-                fac_t2 = (int)((float)dfn_guc * 2.5f);
+                fac_t2 = (int)(dfn_guc * 2.5f);
             }
 
             fac_eşit = (atm_guc + dfn_guc) / 6; // Beraberlik Oranı
@@ -395,13 +395,13 @@ public class GroupManager
         {
             if (atm_guc > dfn_guc)
             {
-                fac_t1 = (int)((float)atm_guc * 2f);
+                fac_t1 = (int)(atm_guc * 2f);
                 fac_t2 = dfn_guc;
             }
             else if (atm_guc < dfn_guc)
             {
                 fac_t1 = atm_guc;
-                fac_t2 = (int)((float)dfn_guc * 2f);
+                fac_t2 = (int)(dfn_guc * 2f);
             }
 
             fac_eşit = (atm_guc + dfn_guc) / 5; // Beraberlik Oranı
@@ -421,7 +421,7 @@ public class GroupManager
         // The home bonus scales only team1's weight: 225 becomes 247 after truncation.
         if (homeFactor)
         {
-            fac_t1 = (int)((float)fac_t1 * 1.1f);
+            fac_t1 = (int)(fac_t1 * 1.1f);
         }
 
         weights.Add(fac_t1);

@@ -19,7 +19,7 @@ public class MenuItem : MonoBehaviour
 
 		for(int i=0;i<buttons.Length;i++)
 		{
-			GameObject go = GameObject.Instantiate(template.gameObject) as GameObject;
+			GameObject go = GameObject.Instantiate(template.gameObject);
 			BitControl btn = go.GetComponent<BitControl>();
 			btn.ID = System.Guid.NewGuid();
 			btn.Data = i;

@@ -122,7 +122,7 @@ public class Menu_Ana : BaseGUIMenu
 		}
 		else if(_menuId == 3)
 		{
-			Loading.Show("loading...", 0.1f, (NotifyEvent) delegate()
+			Loading.Show("loading...", 0.1f, delegate()
 	        {
 		        Game.scene = "game2";
 		        Game.mode = GameMode.shootout;
@@ -313,7 +313,7 @@ public class Menu_Ana : BaseGUIMenu
 	{
 		_selGame = (sender as BitControl).Data as GameData;
 		
-		Loading.Show("Loading...", 0.25f, (NotifyEvent) delegate()
+		Loading.Show("Loading...", 0.25f, delegate()
         {
 	        StartGame(_selGame);
         });

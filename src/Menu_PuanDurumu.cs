@@ -236,12 +236,12 @@ public class Menu_PuanDurumu : BaseGUIMenu
 		if (row.items["t1_id"].ToString() == myTeamId)
 		{
 			row["ad1"].Text += " *";
-			((BitControl)row.control).SetColor(Color.red);
+			row.control.SetColor(Color.red);
 		}
 		else if (row.items["t2_id"].ToString() == myTeamId)
 		{
 			row["ad2"].Text += " *";
-			((BitControl)row.control).SetColor(Color.red);
+			row.control.SetColor(Color.red);
 		}
 
 		// A score equal to the "-" passed to Score in LoadAllMatches gets a white block.

@@ -76,7 +76,7 @@ public class Menu_SezonSonu : BaseGUIMenu
             foreach (BitControl glare in glares)
             {
                 glare.Data = glare.Location.Position;
-				glare.Parent = (BitControl)window;
+				glare.Parent = window;
             }
 		}
 

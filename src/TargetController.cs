@@ -12,7 +12,7 @@ public class TargetController : BaseObject
 	
 	public static TargetController Create(TargetType type)
 	{
-		TargetController obj = ((GameObject)Object.Instantiate(DataFile.LoadResObj("objects/target"))).GetComponent<TargetController>();
+		TargetController obj = Object.Instantiate(DataFile.LoadResObj("objects/target")).GetComponent<TargetController>();
 		if (objects == null) objects = new List<TargetController>();
 		objects.Add(obj);
 		
@@ -84,12 +84,12 @@ public class TargetController : BaseObject
 		
 		ball.targetCollision = true;
 		
-		PointController p = ((GameObject)Object.Instantiate(DataFile.LoadResObj("objects/point"))).GetComponent<PointController>();
+		PointController p = Object.Instantiate(DataFile.LoadResObj("objects/point")).GetComponent<PointController>();
 		p.Setup(transform.position, point);
 		
 		if (flare != null)
 		{
-			GameObject e = (GameObject)Object.Instantiate(flare);
+			GameObject e = Object.Instantiate(flare);
 			e.transform.position = transform.position;
 			Destroy(e, 0.2f);
 		}
