@@ -329,8 +329,7 @@ public class DataTable
     }
     static public JSONNode MakeRowAsNode(string content)
     {
-        JSONNode node = JSON.Parse(content);
-        return node;
+        return JSON.Parse(content);
     }
 }
 

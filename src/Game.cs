@@ -101,8 +101,8 @@ public class Game : MonoBehaviour
         Vector.Initialize();
         Level.Initialize();
 
-        groundPlane = new Plane3D(Vector3.up, new Vector3(0f, .13f, 0f));
-        horizonPlane = new Plane3D(Geom.V3(goal.direction, 0f), Geom.V3(goal.center, .13f));
+        groundPlane = new Plane3D(Vector3.up, new Vector3(0f, Ball.radius, 0f));
+        horizonPlane = new Plane3D(Geom.V3(goal.direction, 0f), Geom.V3(goal.center, Ball.radius));
 
         shotPoints = GameObject.Find("shot points").transform;
         testPoints = GameObject.Find("test points").transform;

@@ -289,8 +289,8 @@ public static class Geom
     {
         Vector2 A;
 
-        float rcos = Mathf.Cos((float)System.Math.PI * -Angle / 180.0f);
-        float rsin = Mathf.Sin((float)System.Math.PI * -Angle / 180.0f);
+        float rcos = Mathf.Cos(Mathf.PI * -Angle / 180.0f);
+        float rsin = Mathf.Sin(Mathf.PI * -Angle / 180.0f);
 
         A.x = Axis[0] + ((P[0] - Axis[0]) * rcos) + ((P[1] - Axis[1]) * rsin);
         A.y = Axis[1] + (-(P[0] - Axis[0]) * rsin) + ((P[1] - Axis[1]) * rcos);
@@ -329,10 +329,10 @@ public static class Geom
 
         if (Vector2.Distance(targetDirection, a) > Vector2.Distance(targetDirection, b))
         {
-            return 1;
+            return left;
         }
         else
-            return -1;
+            return right;
     }
 
     /// <summary>
@@ -345,7 +345,7 @@ public static class Geom
     {
         float angle = Mathf.Atan2(P[1] - Axis[1], P[0] - Axis[0]);
 
-        return angle * 57.295776f;
+        return angle * Mathf.Rad2Deg;
     }
 
     /// <summary>
@@ -358,7 +358,7 @@ public static class Geom
     {
         float tmpAngle = Mathf.Atan2(P[1] - Axis[1], P[0] - Axis[0]);
 
-        tmpAngle *= 57.295776f;
+        tmpAngle *= Mathf.Rad2Deg;
         if (tmpAngle < 0)
             tmpAngle += 360.0f;
         return tmpAngle;
@@ -378,7 +378,7 @@ public static class Geom
         float ab = Vector2.Distance(a, b);
 
         float k1 = ((ab * ab) - (pa * pa) - (pb * pb)) / -(2.0f * pa * pb);
-        return Mathf.Acos(ClampValue(k1, -1.0f, 1.0f)) * 57.295776f;
+        return Mathf.Acos(ClampValue(k1, -1.0f, 1.0f)) * Mathf.Rad2Deg;
     }
 
     public static float DirectionsAngle(Vector2 d1, Vector2 d2)
@@ -1094,7 +1094,7 @@ public static class Geom
 
         var r2 = _random.Next((int)minRadius, (int)maxRadius);
 
-        Vector2 v2 = centre + (new Vector2(1.0f, 0) * r2);
+        Vector2 v2 = centre + (Vector2.right * r2);
 
         return Geom.RotatePoint(v2, centre, r1);
     }
@@ -1120,7 +1120,7 @@ public static class Geom
 
         float rf2 = r2 / scale;
 
-        Vector2 v2 = centre + (new Vector2(1.0f, 0) * rf2);
+        Vector2 v2 = centre + (Vector2.right * rf2);
 
         return Geom.RotatePoint(v2, centre, r1);
     }

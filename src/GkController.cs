@@ -129,8 +129,8 @@ public class GkController : BasePlayerController {
         }
         if ( _ballControlOk ) {
             Vector3 handWPoint = _controlObj.TransformPoint ( _handHoldPoint );
-            if ( handWPoint.y < 0.13f ) {
-                handWPoint.y = 0.13f;
+            if ( handWPoint.y < Ball.radius ) {
+                handWPoint.y = Ball.radius;
             }
             ball.position = handWPoint;
             ball.skin.position = handWPoint;

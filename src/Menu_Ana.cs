@@ -152,7 +152,7 @@ public class Menu_Ana : BaseGUIMenu
 			
 			if(games[0].org.takim_tur == TeamType.club && games[0].org.num == 1)
 				_leagueGames.Add(games);
-			else if(games[0].org.takim_tur == TeamType.national && games[0].fileVersion == 1)
+			else if(games[0].org.takim_tur == TeamType.national && games[0].fileVersion == GameData.version)
 				_cupGames.Add(games);
 		}
 		

@@ -162,7 +162,7 @@ public class PlayerController : BasePlayerController
             } else {
                 _lookTarget = current.position;
             }
-            if ((int)Game.current.state>1 && ball.shotStartTime+_animDuration+1<Time.time) {
+            if (Game.current.state>ShotState.begin && ball.shotStartTime+_animDuration+1<Time.time) {
                 if (IsCurrentAnim("wall_1","wall_2","jump_1","jump_2")) {
                     AnimSetBool("baraj 1",false);
                     AnimSetBool("baraj 2",false);
@@ -198,7 +198,7 @@ public class PlayerController : BasePlayerController
         playerSegment.stop  = playerSegment.start+vector.left;
         Geom.SegmentSegmentClosest(ballSegment,playerSegment,true,out crossPoint);
 
-        if ((int)Game.current.state<2 && Vector2.Distance(crossPoint,_lastTarget)>0.5f) {
+        if (Game.current.state<ShotState.shooting && Vector2.Distance(crossPoint,_lastTarget)>0.5f) {
             int dir = Geom.GetTurnDirection(lookDirection2d,(crossPoint-position2d).normalized);
             if (isMoving && dir==Geom.left && !AnimGetBool("yavasla") && IsCurrentAnim("walk_R")) {
                 Stop();

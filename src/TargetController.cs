@@ -57,7 +57,7 @@ public class TargetController : BaseObject
 	void StartAnim()
 	{
 		Show(true);
-		mAnimation.Play((int)this.type < 2 ? "swing" : "turn");
+		mAnimation.Play(this.type < TargetType.t3 ? "swing" : "turn");
 	}
 	
 	void StopAnim()
