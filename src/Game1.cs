@@ -200,7 +200,7 @@ public class Game1 : Game
     void DoResetStates()
     {
 		Debug.Log("DoResetStates <");
-        ScenePass.Show(new NotifyEvent(ResetStates));
+        ScenePass.Show(ResetStates);
     }
 
 
@@ -244,12 +244,12 @@ public class Game1 : Game
 		{
 			_areaCheck = false;
 			state = ShotState.begin;
-			menu.StartTimer(10f, new NotifyEvent(CancelShooting));
+			menu.StartTimer(10f, CancelShooting);
 		}
 		else
 		{
 			state = ShotState.none;
-			menu.StartTimer(8f, new NotifyEvent(CancelShooting));
+			menu.StartTimer(8f, CancelShooting);
 		}
 
 
@@ -416,12 +416,12 @@ public class Game1 : Game
 				player.isWallPlayer = true;
 				player.ResetState(_points[i] + _orthogonal * 0.5f);
 				
-				JQ.Trigger((Geom.Randomize(1, 6) * 0.25f), new JQEvent(delegate(BitControl a)
+				JQ.Trigger((Geom.Randomize(1, 6) * 0.25f), delegate(BitControl a)
 			    {
 					player.WallAnim();
 
 
-				}));
+				});
 			}
 		}
 		else if (mode == GameMode.dribbling)
@@ -692,11 +692,11 @@ public class Game1 : Game
 		{
 			if (!player.IsCurrentAnim("jump_1", "jump_2"))
 			{
-				JQ.Trigger((Geom.Randomize(1, 4) * 0.1f), new JQEvent(delegate(BitControl a)
+				JQ.Trigger((Geom.Randomize(1, 4) * 0.1f), delegate(BitControl a)
 			    {
 					player.JumpAnim();
 
-				}));
+				});
 			}
 		}
 	}
@@ -850,7 +850,7 @@ public class Game1 : Game
 	{
 		_dribblingActive = false;
 
-		JQ.Trigger(2f, new JQEvent(delegate(BitControl a)
+		JQ.Trigger(2f, delegate(BitControl a)
 	    {
 			_areaCheck = true;
 			_dribblingActive = true;
@@ -858,7 +858,7 @@ public class Game1 : Game
 			_lastTarget = ball.position2d;
 			_lastDribblingTime = Time.time;
 			HidePointer(Pointer.action);
-		}));
+		});
 	}
 	
 

@@ -120,7 +120,7 @@ public class Game2 : Game
     {
         _resetTime = 0;
         state = ShotState.none;
-        ScenePass.Show(new NotifyEvent(StartLevel));
+        ScenePass.Show(StartLevel);
     }
 
     private void StartLevel()
@@ -257,8 +257,7 @@ public class Game2 : Game
         for (int i = 0; i < count; i++)
         {
             var targetC = TargetController.Create(type);
-            targetC.onCollisionEnter = new Action<TargetController>(
-                OnTargetCollision);
+            targetC.onCollisionEnter = OnTargetCollision;
         }
 
     }
