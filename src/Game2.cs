@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System;
 using Bitverse.Unity.Gui;
 using UnityEngine.Advertisements;
 
