@@ -249,7 +249,8 @@ public class JobTests : IDisposable
 		Assert.Equal(8, Kit.Lines(host, "/_columnText: Group ").Count);
 		Assert.Empty(Kit.Lines(host, "grid_standing/"));
 		Kit.Click(host, "Menu_Gruplar/grid_groups4", "Menu_Gruplar/btn next group");
-		Assert.Contains("grid_standing/_rowsGroup/_rowTemplate(Clone)#1/ad: " + groups[5].stats[0].team.ad + "\n", host.Screen());
+		DataTeam first = groups[5].stats[0].team; // the user's club is marked " *"
+		Assert.Contains("grid_standing/_rowsGroup/_rowTemplate(Clone)#1/ad: " + first.ad + (first.id == User.team.id ? " *" : "") + "\n", host.Screen());
 
 		while (!(League.phase == Phase.final && League.GetGroups(Phase.final)[0].isCompleted))
 		{
